@@ -1,0 +1,9 @@
+/// <summary>
+/// Storage operation kinds.
+/// </summary>
+enum STORAGE : int{
+	ENV=0,
+	QC,
+	LOADQC,
+	SAVEQC
+}

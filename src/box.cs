@@ -1,0 +1,7 @@
+enum BOX : int{
+	/// <summary>
+	/// Boxes per page and in total.
+	/// </summary>
+	PAGE=5,
+	NUM=7
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// Cursor styles shown.
+/// </summary>
+enum CURSOR : int{
+	NONE=0,
+	NORMAL,
+	A,
+	AB,
+	UD,
+	LR,
+	LRA,
+	UDLR
+}

@@ -1,0 +1,6 @@
+enum PENTA : int{
+	/// <summary>
+	/// Number of pentatonic patterns.
+	/// </summary>
+	NUM=11
+}
