@@ -1338,7 +1338,7 @@ namespace vguitar
         void drawFps(GameTime gameTime, SpriteBatch spriteBatch)
         {
             framePerSec++;
-            t += gameTime.ElapsedRealTime.TotalMilliseconds;
+            t += gameTime.ElapsedGameTime.TotalMilliseconds;
 
             if (t >= 1000)
             {

@@ -199,9 +199,9 @@ namespace vguitar
             // zero.
             if (tapCount == 4)
             {
-                // The beat interval is scaled to quarter-note BPM by 4/(2^val[1])^2. For example,
-                // val[1]=2 (quarter note) and an average of 500 ms gives 60000*0.25/500 = 30.
-                val[2] = (int)(60000.0 * (4.0 / Math.Pow(val[1], 2)) / tapAvarageTime);
+                // The beat interval is scaled to quarter-note BPM by 4/2^val[1]. For example,
+                // val[1]=2 (quarter note) and an average of 500 ms gives 60000*1/500 = 120.
+                val[2] = (int)(60000.0 * (4.0 / Math.Pow(2, val[1])) / tapAvarageTime);
                 // Only the upper bound is clamped, so a very slow tap can still push the tempo
                 // below min[2].
                 if (val[2] > 500) val[2] = 500;

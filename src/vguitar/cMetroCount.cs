@@ -81,15 +81,14 @@ namespace vguitar
         public void setValue(int[] val)
         {
             upper = val[0];
-            // val[1] is squared, so 2 gives a quarter note (4) and 3 gives an eighth note (9 as
-            // stored).
-            lower = (int)Math.Pow(val[1], 2);
+            // The note value is 2^val[1]: 2 gives a quarter note (4) and 3 an eighth note (8).
+            lower = (int)Math.Pow(2, val[1]);
             kind = val[3];
             tempo = val[2];
             sound.setVolume(val[4]);
-            // Beat length in ms: tempo 120 gives 500; with lower 4 it stays 500, with lower 9 it
-            // becomes about 222. tempo 0 or lower 0 makes it infinite. interval is 0 until
-            // setValue runs, so begin before that clicks every frame.
+            // Beat length in ms: tempo 120 gives 500; with lower 4 it stays 500, with lower 8 it
+            // becomes 250. interval is 0 until setValue runs, so begin before that clicks every
+            // frame.
             interval = 1000 * (60.0 / tempo);
             interval *= 4.0 / lower;
         }
