@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace vguitar
@@ -67,17 +68,18 @@ namespace vguitar
             int[] shape;
             if (cache.TryGetValue(key, out shape)) return shape;
 
-            int start = 1;
+            List<int[]> taken = new List<int[]>();
+            int at = 1 - SPAN;
             shape = null;
             for (int v = 0; v <= voicing; v++)
             {
-                int[] found = null;
-                for (int s = start; found == null && s + SPAN - 1 <= (int)FLET.MAX; s++)
-                {
-                    found = bestInWindow(tuning, root, tones[type], s);
-                    if (found != null) start = s + SPAN;
-                }
+                // The next hand position up; failing that, any window above the last shape's
+                // lowest fret; failing that, any other shape on the neck.
+                int[] found = find(tuning, root, type, at + SPAN, taken, ref at);
+                if (found == null && shape != null) found = find(tuning, root, type, lowest(shape) + 1, taken, ref at);
+                if (found == null && shape != null) found = find(tuning, root, type, 1, taken, ref at);
                 if (found == null) break;
+                taken.Add(found);
                 shape = found;
             }
             if (shape == null)
@@ -86,6 +88,30 @@ namespace vguitar
             }
             cache[key] = shape;
             return shape;
+        }
+
+        static int[] find(int[] tuning, int root, int type, int from, List<int[]> taken, ref int at)
+        {
+            for (int s = from; s + SPAN - 1 <= (int)FLET.MAX; s++)
+            {
+                int[] found = bestInWindow(tuning, root, tones[type], s);
+                if (found != null && !taken.Exists(t => ((IStructuralEquatable)t).Equals(found, StructuralComparisons.StructuralEqualityComparer)))
+                {
+                    at = s;
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        static int lowest(int[] shape)
+        {
+            int min = (int)FLET.MAX;
+            foreach (int f in shape)
+            {
+                if (f > 0 && f < min) min = f;
+            }
+            return min;
         }
 
         /// <summary>
@@ -108,7 +134,7 @@ namespace vguitar
                     {
                         if ((tuning[bass] + f) % 12 != root) continue;
                         pos[bass] = f;
-                        search(tuning, root, chord, s, omitFifth == 1, pos, bass - 1, ref best, ref bestScore);
+                        search(tuning, root, chord, s, omitFifth == 1, pos, bass - 1, tuning[bass] + f, ref best, ref bestScore);
                     }
                     if (best != null) return best;
                 }
@@ -122,7 +148,7 @@ namespace vguitar
             for (int f = s; f < s + SPAN; f++) yield return f;
         }
 
-        static void search(int[] tuning, int root, int[] chord, int s, bool omitFifth, int[] pos, int str,
+        static void search(int[] tuning, int root, int[] chord, int s, bool omitFifth, int[] pos, int str, int bassNote,
             ref int[] best, ref long bestScore)
         {
             if (str < 0)
@@ -137,12 +163,13 @@ namespace vguitar
             }
             foreach (int f in frets(tuning[str], s))
             {
-                if (Array.IndexOf(chord, ((tuning[str] + f) % 12 - root + 12) % 12) < 0) continue;
+                // nothing sounds below the root in the bass
+                if (tuning[str] + f < bassNote || Array.IndexOf(chord, ((tuning[str] + f) % 12 - root + 12) % 12) < 0) continue;
                 pos[str] = f;
-                search(tuning, root, chord, s, omitFifth, pos, str - 1, ref best, ref bestScore);
+                search(tuning, root, chord, s, omitFifth, pos, str - 1, bassNote, ref best, ref bestScore);
             }
             pos[str] = -1;
-            search(tuning, root, chord, s, omitFifth, pos, str - 1, ref best, ref bestScore);
+            search(tuning, root, chord, s, omitFifth, pos, str - 1, bassNote, ref best, ref bestScore);
         }
 
         /// <summary>long.MinValue for a shape that is not the chord or not playable.</summary>

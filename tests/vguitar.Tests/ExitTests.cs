@@ -1,0 +1,40 @@
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace vguitar.Tests
+{
+    public class ExitTests
+    {
+        static void chooseExit(cPlay p)
+        {
+            p.press(Keys.Enter);
+            for (int i = 0; i < 9; i++) p.press(Keys.Down);
+            p.press(Keys.Z);
+        }
+
+        [Fact]
+        public void exitRunsTheEndSequenceAndTheTrialShowsItsNoticeFirst()
+        {
+            using (cPlay p = new cPlay(true))
+            {
+                chooseExit(p);
+                int frames = 0;
+                while (p.get<int>("phase") < 4 && frames++ < 400) p.quickFrame();
+                Assert.Equal(4, p.get<int>("phase"));
+                p.frames(1);
+                Assert.False(p.exiting());
+                while (!p.exiting() && frames++ < 1500) p.quickFrame();
+                Assert.True(p.exiting());
+                Assert.Equal(5, p.get<int>("phase"));
+            }
+            using (cPlay p = new cPlay(false))
+            {
+                chooseExit(p);
+                int frames = 0;
+                while (!p.exiting() && frames++ < 400) p.quickFrame();
+                Assert.True(p.exiting());
+                Assert.Equal(4, p.get<int>("phase"));
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Xunit;
+
+namespace vguitar.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void gameStartsAndReachesTheMainScreen()
+        {
+            using (cPlay p = new cPlay())
+            {
+                Assert.Equal(2, p.get<int>("phase"));
+                Assert.Equal(1, p.get<int>("mode"));
+                Assert.NotNull(p.get<object>("tex_back"));
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(p.container, System.Environment.UserName + "env")));
+                p.frames(60);
+                Assert.Equal(0, p.get<Microsoft.Xna.Framework.Color>("colorTitle").A);
+            }
+        }
+    }
+}
