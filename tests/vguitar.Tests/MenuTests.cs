@@ -10,10 +10,9 @@ namespace vguitar.Tests
         [Fact]
         public void optionsAreAppliedOnClosingSavedAndReadBackOnTheNextStart()
         {
-            string dir;
-            using (cPlay p = new cPlay(false))
+            string dir = Directory.CreateTempSubdirectory("vguitar").FullName;
+            using (cPlay p = new cPlay(false, dir))
             {
-                dir = p.saveDir;
                 p.press(Keys.Enter);
                 Assert.Equal(8, p.get<int>("mode"));
                 // guitar +1, tuning +1, volume -1, neck +1, R +1, G +1, B +1, language +1

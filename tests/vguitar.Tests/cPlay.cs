@@ -18,11 +18,13 @@ namespace vguitar.Tests
     {
         public readonly Game1 game;
         public readonly string saveDir;
+        readonly bool ownDir;
 
         public cPlay(bool trial = true, string dir = null)
         {
             Guide.SimulateTrialMode = trial;
             saveDir = dir ?? Directory.CreateTempSubdirectory("vguitar").FullName;
+            ownDir = dir == null;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", saveDir);
             game = new Game1();
             game.IsFixedTimeStep = false;
@@ -115,6 +117,7 @@ namespace vguitar.Tests
         {
             keys.Clear();
             game.Dispose();
+            if (ownDir) Directory.Delete(saveDir, true);
             // MonoGame shuts OpenAL down with the game; let the next game start it again.
             typeof(Microsoft.Xna.Framework.Audio.SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         }
