@@ -24,7 +24,8 @@ namespace vguitar.Tests
                 { 2, 0, 0, 1, 0 }, { 1, 0, 0, 1, 0 }, { 1, 0, 1, 0, 1 },
                 { 1, 0, 2, 0, 0 }, { 1, 0, 1, 0, 0 }, { 2, 0, 0, 1, 0 } };
             Assert.Equal(minor, marks(6, false));
-            Assert.Equal(new[] { 2, 0, 1, 0, 1 }, new[] { marks(1, false)[5, 0], marks(1, false)[5, 1], marks(1, false)[5, 2], marks(1, false)[5, 3], marks(1, false)[5, 4] });
+            int[,] major = marks(1, false);
+            Assert.Equal(new[] { 2, 0, 1, 0, 1 }, new[] { major[5, 0], major[5, 1], major[5, 2], major[5, 3], major[5, 4] });
             Assert.Equal(new int[6, 5], marks(0, false));
         }
 
