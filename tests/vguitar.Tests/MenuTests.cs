@@ -38,13 +38,15 @@ namespace vguitar.Tests
                 p.press(Keys.Enter);
                 p.press(Keys.X);
             }
+            Directory.Delete(dir, true);
         }
 
         [Fact]
         public void aSettingsFileCutShortKeepsWhatWasReadAndZeroesTheRest()
         {
             string dir = Directory.CreateTempSubdirectory("vguitar").FullName;
-            string container = Path.Combine(dir, "SavedGames", "PlayPlayGuitar");
+            string container;
+            using (cPlay first = new cPlay(true, dir)) container = first.container;
             Directory.CreateDirectory(container);
             using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(container, System.Environment.UserName + "env"))))
             {
@@ -57,6 +59,7 @@ namespace vguitar.Tests
                 Assert.Equal(new[] { 2, 3, 0, 1, 0, 0, 0, 0, 0, 0 }, p.get<cMenu>("menu").getVal());
                 Assert.Equal("jazz", cPlay.get<string>(p.get<AudioManager>("audioManager"), "instrument"));
             }
+            Directory.Delete(dir, true);
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace vguitar.Tests
                 quickFrame();
         }
 
-        public string container => Path.Combine(saveDir, "SavedGames", "PlayPlayGuitar");
+        public string container => Path.Combine(saveDir, "SavedGames", get<string>("STORAGECONTAINER"));
 
         public void frames(int n)
         {
