@@ -1106,7 +1106,7 @@ namespace vguitar
         /// passes 74 at i=1, so strings 5 down to 1 sound. |depth| 95 gives 0, which is all six
         /// strings. At 26 or less the result is -1.
         /// </summary>
-        int get_trigger2string(int depth)
+        public static int get_trigger2string(int depth)
         {
             int[] fix_trigger = { 90, 74, 62, 50, 38, 26 };
             int rst = -1;

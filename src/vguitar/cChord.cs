@@ -130,7 +130,7 @@ namespace vguitar
                     long bestScore = long.MinValue;
                     int[] pos = new int[6];
                     for (int i = bass + 1; i < 6; i++) pos[i] = -1;
-                    foreach (int f in frets(tuning[bass], s))
+                    foreach (int f in frets(s))
                     {
                         if ((tuning[bass] + f) % 12 != root) continue;
                         pos[bass] = f;
@@ -142,7 +142,7 @@ namespace vguitar
             return null;
         }
 
-        static IEnumerable<int> frets(int tune, int s)
+        static IEnumerable<int> frets(int s)
         {
             if (s == 1) yield return 0;
             for (int f = s; f < s + SPAN; f++) yield return f;
@@ -161,7 +161,7 @@ namespace vguitar
                 }
                 return;
             }
-            foreach (int f in frets(tuning[str], s))
+            foreach (int f in frets(s))
             {
                 // nothing sounds below the root in the bass
                 if (tuning[str] + f < bassNote || Array.IndexOf(chord, ((tuning[str] + f) % 12 - root + 12) % 12) < 0) continue;

@@ -213,14 +213,12 @@ namespace vguitar
             int gy = (int)DRAW.Y + (int)DRAW.H + 6;
             spriteBatch.Draw(tex_on, new Rectangle((int)DRAW.X, gy, triggerR * 2, 8), Color.White);
             spriteBatch.Draw(tex_panel_add, new Rectangle((int)DRAW.X + 250, gy, triggerL * 2, 8), Color.White);
-            int[] fix_trigger = { 90, 74, 62, 50, 38, 26 };
-            for (int s = 0; s < 6; s++)
+            // the strings that the stroke plays, as keyInputStroke picks them
+            int depthString = Game1.get_trigger2string(strokeDepth);
+            for (int i = 5; depthString != -1 && i >= depthString; i--)
             {
-                if (Math.Abs(strokeDepth) > fix_trigger[5 - s])
-                {
-                    int str = strokeDepth < 0 ? s : 5 - s;
-                    spriteBatch.Draw(tex_on, new Rectangle(w + (int)DRAW.X - 16, TOP + str * (int)DRAW.SPAN - 6, 12, 12), Color.White);
-                }
+                int str = strokeDepth < 0 ? 5 - i : i;
+                spriteBatch.Draw(tex_on, new Rectangle(w + (int)DRAW.X - 16, TOP + str * (int)DRAW.SPAN - 6, 12, 12), Color.White);
             }
             spriteBatch.End();
         }
