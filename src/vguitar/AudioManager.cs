@@ -92,8 +92,11 @@ namespace vguitar
 				// disposed.
 				audioEngine.Update();
 				instrument = str;
-				// Cleared cues are dropped rather than pooled, because they belong to the old
-				// bank.
+				// Cleared cues are disposed and dropped rather than pooled, because they belong
+				// to the old bank.
+				foreach(Cue3D cue3D in activeCues){
+					cue3D.Cue.Dispose();
+				}
 				activeCues.RemoveRange(0, activeCues.Count);
 				if(soundBank != null){
 					soundBank.Dispose();
@@ -171,6 +174,7 @@ namespace vguitar
 			if(flag){
 				cue3D = activeCues[i];
 				cue3D.Cue.Stop(AudioStopOptions.AsAuthored);
+				cue3D.Cue.Dispose();
 			}else if(cuePool.Count > 0){
 				cue3D = cuePool.Pop();
 			}else{

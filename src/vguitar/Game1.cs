@@ -1496,8 +1496,8 @@ namespace vguitar
         /// <summary>
         /// The read order must match saveEnvFile exactly. Neck is stored before volume, and
         /// language before the three color bytes, so env[3] is read before env[2] and env[7] before
-        /// env[4..6]. If the read fails midway, the menu is reset to its initial values. The
-        /// partially filled env is still passed to setVal afterwards.
+        /// env[4..6]. If the read fails midway, the menu is reset to its initial values, and those
+        /// are what setVal is given.
         /// </summary>
         void loadEnvFile(string path)
         {
@@ -1522,6 +1522,7 @@ namespace vguitar
                         catch
                         {
                             menu.setInitVal();    //失敗時　初期化
+                            env = menu.getVal();
                         }
                     }
                 }
@@ -1554,7 +1555,7 @@ namespace vguitar
         }
 
         /// <summary>
-        /// Returns false only when no container could be opened.
+        /// Returns false when no container could be opened or the file cannot be written.
         /// </summary>
         bool saveEnvStorage(int[] data)
         {
@@ -1564,7 +1565,14 @@ namespace vguitar
             {
                 res = true;
                 string path = Path.Combine(container.Path, gamerTag + ENVNAME);
-                saveEnvFile(data, path);
+                try
+                {
+                    saveEnvFile(data, path);
+                }
+                catch
+                {
+                    res = false;
+                }
                 container.Dispose();
             }
             return res;
@@ -1713,16 +1721,14 @@ namespace vguitar
         }
 
         /// <summary>
-        /// Clears every string of every quick chord to -1 and then loads slot index. The array
-        /// allocated on the previous line is replaced by the one getData returns, so the fill and
-        /// the load both act on the returned array. Chord names are rebuilt from gen even when
-        /// loading fails.
+        /// Loads slot index into a new array cleared to -1, and copies it over every quick chord
+        /// only when the load succeeds, so a failed load keeps the current chords. Chord names are
+        /// rebuilt from gen even when loading fails.
         /// </summary>
         bool loadQC(int index)
         {
             bool res = true;
             int[, ,] data = new int[5, 7, 6];
-            data = chordDefine.getData();
             for (int i = 0; i < 5; i++)
             {
                 for (int j = 0; j < 7; j++)
@@ -1737,6 +1743,10 @@ namespace vguitar
             {
                 showStorageError();
                 res = false;
+            }
+            else
+            {
+                Array.Copy(data, chordDefine.getData(), data.Length);
             }
 
             chordDefine.setNameAll(gen);
@@ -1765,8 +1775,15 @@ namespace vguitar
                         {
                             int ver = 0;
                             // Only version 0 is parsed. Any other leading int leaves the slot name
-                            // and data untouched.
-                            ver = reader.ReadInt32();//version
+                            // and data untouched. A file too short for the version reads as
+                            // version 0, whose reader reports it as "**BrokenFile".
+                            try
+                            {
+                                ver = reader.ReadInt32();//version
+                            }
+                            catch
+                            {
+                            }
                             string str;
                             switch (ver)
                             {
@@ -1933,7 +1950,8 @@ namespace vguitar
         /// <summary>
         /// Writes one slot file in the format loadQCFileVer0 reads. That is int version 0, the
         /// name, int 35, then 5×7 rows of 6 bytes, each row followed by 254. The total body is 35 ×
-        /// 7 = 245 bytes after the header. Returns false only when the container cannot be opened.
+        /// 7 = 245 bytes after the header. Returns false when the container cannot be opened or the
+        /// file cannot be written.
         /// </summary>
         bool saveQCStorage(int index, int[, ,] data, string name, ref DateTime date)
         {
@@ -1944,37 +1962,45 @@ namespace vguitar
                 string path = Path.Combine(container.Path,
                     string.Format(QCNAME+"{0}", index));
                 ret = true;
-                using (FileStream stream = File.Open(path, FileMode.OpenOrCreate, FileAccess.Write))
+                try
                 {
-                    using (BinaryWriter writer = new BinaryWriter(stream))
+                    using (FileStream stream = File.Open(path, FileMode.OpenOrCreate, FileAccess.Write))
                     {
-                        writer.Write(0);//ver0
-                        writer.Write(name);
-                        writer.Write(35);//5*7 = 35行分、各行6弦+区切り(254)
-                        for (int i = 0; i < 5; i++)
+                        using (BinaryWriter writer = new BinaryWriter(stream))
                         {
-                            for (int j = 0; j < 7; j++)
+                            writer.Write(0);//ver0
+                            writer.Write(name);
+                            writer.Write(35);//5*7 = 35行分、各行6弦+区切り(254)
+                            for (int i = 0; i < 5; i++)
                             {
-                                for (int k = 0; k < 6; k++)
+                                for (int j = 0; j < 7; j++)
                                 {
-                                    byte tmp;
-                                    // -1 is written as 255, so real values must stay in 0 to 253.
-                                    // Otherwise they would collide with the 254 row marker or the
-                                    // 255 empty marker.
-                                    if (data[i, j, k] != -1)
+                                    for (int k = 0; k < 6; k++)
                                     {
-                                        tmp = (byte)data[i, j, k];
+                                        byte tmp;
+                                        // -1 is written as 255, so real values must stay in 0 to 253.
+                                        // Otherwise they would collide with the 254 row marker or the
+                                        // 255 empty marker.
+                                        if (data[i, j, k] != -1)
+                                        {
+                                            tmp = (byte)data[i, j, k];
+                                        }
+                                        else
+                                        {
+                                            tmp = 255;
+                                        }
+                                        writer.Write(tmp);//ver0
                                     }
-                                    else
-                                    {
-                                        tmp = 255;
-                                    }
-                                    writer.Write(tmp);//ver0
+                                    writer.Write((byte)254);//ver0
                                 }
-                                writer.Write((byte)254);//ver0
                             }
                         }
                     }
+                }
+                catch
+                {
+                    // A device removed or full mid-write fails the save.
+                    ret = false;
                 }
                 // The write time is read after the using blocks close the file. QC then shows the
                 // time of the finished write.
@@ -2004,8 +2030,15 @@ namespace vguitar
                 ret = true;
                 string path = Path.Combine(container.Path,
                     string.Format(QCNAME + "{0}", index));
-                if (File.Exists(path))
-                    File.Delete(path);
+                try
+                {
+                    if (File.Exists(path))
+                        File.Delete(path);
+                }
+                catch
+                {
+                    ret = false;
+                }
                 container.Dispose();
             }
             return ret;

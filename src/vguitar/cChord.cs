@@ -10,7 +10,7 @@ namespace vguitar
     /// </summary>
     class cChord
     {
-        // Semitones above the root of each type; index 21 ("m9" a second time) is m(add9).
+        // Semitones above the root of each type; index 21 is madd9.
         static readonly int[][] tones = {
             new[]{0,4,7}, new[]{0,3,7}, new[]{0,4,7,9}, new[]{0,3,7,9}, new[]{0,4,7,10}, new[]{0,3,7,10},
             new[]{0,4,7,11}, new[]{0,3,7,11}, new[]{0,3,6,10}, new[]{0,5,7}, new[]{0,5,7,10}, new[]{0,3,6},

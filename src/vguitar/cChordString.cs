@@ -20,7 +20,7 @@ namespace vguitar
         }
         public string get_chord2string(int chord2)
         {
-            String[] str = { "M", "m", "6", "m6", "7", "m7", "Maj7", "mMaj7", "m7b5", "sus4", "7sus4", "mb5", "dim", "aug", "9", "m9", "69", "9#5", "9b5","7b9","7#9", "m9", "mM9", "m69" };
+            String[] str = { "M", "m", "6", "m6", "7", "m7", "Maj7", "mMaj7", "m7b5", "sus4", "7sus4", "mb5", "dim", "aug", "9", "m9", "69", "9#5", "9b5","7b9","7#9", "madd9", "mM9", "m69" };
 
             return str[chord2];
         }

@@ -793,7 +793,7 @@ namespace vguitar
 			}
 			else
 			{
-				cPushKey = null;
+				cPushKey = new cKey.cPushKey();
 			}
 			return cPushKey.pushLT();
 		}
@@ -807,7 +807,7 @@ namespace vguitar
 			}
 			else
 			{
-				cPushKey = null;
+				cPushKey = new cKey.cPushKey();
 			}
 			cPushKey.pushRT();
 			return cPushKey.pushRT();
@@ -822,7 +822,7 @@ namespace vguitar
 			}
 			else
 			{
-				cPushKey = null;
+				cPushKey = new cKey.cPushKey();
 			}
 			cPushKey.pushRSX();
 			return cPushKey.pushRSX();
@@ -837,7 +837,7 @@ namespace vguitar
 			}
 			else
 			{
-				cPushKey = null;
+				cPushKey = new cKey.cPushKey();
 			}
 			cPushKey.pushRSY();
 			return cPushKey.pushRSY();
@@ -852,7 +852,7 @@ namespace vguitar
 			}
 			else
 			{
-				cPushKey = null;
+				cPushKey = new cKey.cPushKey();
 			}
 			cPushKey.pushLSX();
 			return cPushKey.pushLSX();
@@ -867,7 +867,7 @@ namespace vguitar
 			}
 			else
 			{
-				cPushKey = null;
+				cPushKey = new cKey.cPushKey();
 			}
 			cPushKey.pushLSY();
 			return cPushKey.pushLSY();

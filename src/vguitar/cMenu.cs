@@ -48,6 +48,8 @@ namespace vguitar
         /// </summary>
         int[] val = new int[10];   //　0:ギター種類 1:チューニング 2:音量 3:ネック 4:R 5:G 6:B 7:言語　8:完全版ボタン　9:終了ボタン   
         string[][][] str = new string[2][][] ;
+        // The values the constructor starts with, which setInitVal restores.
+        int[] initVal;
 
         public cMenu(IServiceProvider serviceProvider)
         {
@@ -104,6 +106,7 @@ namespace vguitar
             {
                 val[7] = 1;
             }
+            initVal = (int[])val.Clone();
 
         }
 
@@ -195,7 +198,7 @@ namespace vguitar
         {
             for (int i = 0; i < 10; i++)
             {
-                val[i] = 0;
+                val[i] = initVal[i];
             }
         }
 

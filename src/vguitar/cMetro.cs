@@ -202,9 +202,9 @@ namespace vguitar
                 // The beat interval is scaled to quarter-note BPM by 4/2^val[1]. For example,
                 // val[1]=2 (quarter note) and an average of 500 ms gives 60000*1/500 = 120.
                 val[2] = (int)(60000.0 * (4.0 / Math.Pow(2, val[1])) / tapAvarageTime);
-                // Only the upper bound is clamped, so a very slow tap can still push the tempo
-                // below min[2].
+                // The tempo is kept within min[2] and 500, as Down and Up keep it.
                 if (val[2] > 500) val[2] = 500;
+                if (val[2] < min[2]) val[2] = min[2];
                 tapCount = 0;
             }
         }

@@ -81,8 +81,8 @@ namespace vguitar
 
         public void deleteIndex(int index)
         {
-            // An empty slot reads "*none" with DateTime.MinValue, whose DayOfYear is 1, which the
-            // draw code shows as a dashed date.
+            // An empty slot reads "*none" with DateTime.MinValue, which the draw code shows as a
+            // dashed date.
             this.name[index] = "*none";
             this.date[index] = DateTime.MinValue;
         }
@@ -226,8 +226,8 @@ namespace vguitar
             // Shown numbers are one-based, so slot 0 appears as "1.".
             s[0] = String.Format("{0}. {1}", saveIndex + 1, name[saveIndex]);
             Game1.drawString_com(spriteBatch, 2, s[0], new Vector2(400, 300), Color.White, Color.Blue);
-            // Any date falling on January 1 shows dashes, not just MinValue.
-            if (date[saveIndex].DayOfYear == 1) {
+            // An empty slot keeps DateTime.MinValue and shows dashes.
+            if (date[saveIndex] == DateTime.MinValue) {
                 s[0] = "(----/--/-- --:--:--)";
             }
             else {

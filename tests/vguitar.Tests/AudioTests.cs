@@ -29,6 +29,9 @@ namespace vguitar.Tests
                     sound.play(am, 53, 1);
                     Assert.Equal(kinds[k] + "_d1", cue(am, 0).Name);
                     Assert.True(cue(am, 1).IsPlaying);
+                    Cue replaced = cue(am, 1);
+                    sound.play(am, 53, 1);
+                    Assert.True(replaced.IsDisposed);
                 }
                 sound.se_select(am);
                 Assert.Equal("se_select", cue(am, 255).Name);

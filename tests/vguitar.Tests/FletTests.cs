@@ -41,6 +41,11 @@ namespace vguitar.Tests
                 int[] yure = cPlay.get<int[]>(flet, "yure");
                 Assert.Equal(new[] { true, true, true, true, true, false }, System.Array.ConvertAll(yure, y => y > 0));
                 p.hold();
+
+                // device 0, the keyboard side, has no triggers or sticks
+                cKey key = p.get<cKey>("key");
+                Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, new[] { key.get_isPushLTrigger(0), key.get_isPushRTrigger(0),
+                    key.get_isPushLStickX(0), key.get_isPushLStickY(0), key.get_isPushRStickX(0), key.get_isPushRStickY(0) });
             }
         }
 

@@ -42,7 +42,7 @@ namespace vguitar.Tests
         }
 
         [Fact]
-        public void aSettingsFileCutShortKeepsWhatWasReadAndZeroesTheRest()
+        public void aSettingsFileCutShortResetsTheMenuToItsStartingValues()
         {
             string dir = Directory.CreateTempSubdirectory("vguitar").FullName;
             string container;
@@ -56,8 +56,8 @@ namespace vguitar.Tests
             }
             using (cPlay p = new cPlay(true, dir))
             {
-                Assert.Equal(new[] { 2, 3, 0, 1, 0, 0, 0, 0, 0, 0 }, p.get<cMenu>("menu").getVal());
-                Assert.Equal("jazz", cPlay.get<string>(p.get<AudioManager>("audioManager"), "instrument"));
+                Assert.Equal(new[] { 0, 0, 7, 0, 3, 4, 2, 0, 0, 0 }, p.get<cMenu>("menu").getVal());
+                Assert.Equal("clean", cPlay.get<string>(p.get<AudioManager>("audioManager"), "instrument"));
             }
             Directory.Delete(dir, true);
         }

@@ -71,6 +71,17 @@ namespace vguitar.Tests
                     p.settle();
                     Assert.Equal("*none", qc.getName(0));
                     Assert.False(File.Exists(Path.Combine(p.container, "saveqc0")));
+
+                    // an empty slot file loads as a broken one
+                    File.WriteAllBytes(Path.Combine(p.container, "saveqc1"), new byte[0]);
+                    p.press(Keys.Down);
+                    answer("0\n");
+                    p.press(Keys.Q);
+                    p.press(Keys.Z);
+                    p.settle();
+                    Assert.Equal("**BrokenFile", qc.getName(1));
+                    Assert.Equal(-1, data[0, 0, 5]);
+                    Assert.Equal(1, p.get<int>("mode"));
                 }
             }
             finally
