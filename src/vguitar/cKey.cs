@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
@@ -11,13 +10,13 @@ namespace vguitar
 		/// Latched "held" flag per key slot (first index 0..17) and per device (second index 0..4).
 		/// Device 0 is the keyboard-side path; 1..4 are gamepads.
 		/// </summary>
-		private bool[,] key = new bool[18, 5];
+		private bool[,] key = new bool[(int)KEY.MAX, (int)KEY.MAXDEV];
 
 		/// <summary>
 		/// Repeat-delay countdown for each key slot and device. It is armed only on a fresh press
 		/// and counted down by Update, never below 0.
 		/// </summary>
-		private ushort[,] keyCount = new ushort[18, 5];
+		private ushort[,] keyCount = new ushort[(int)KEY.MAX, (int)KEY.MAXDEV];
 
 		private PlayerIndex playerIndex;
 
@@ -27,11 +26,11 @@ namespace vguitar
 		/// </summary>
 		public void Update(byte dev)
 		{
-			for (int i = 0; i < 18; i++)
+			for (int i = 0; i < (int)KEY.MAX; i++)
 			{
-				if (this.keyCount[i, (int)dev] != 0)
+				if (this.keyCount[i, dev] != 0)
 				{
-					this.keyCount[i, (int)dev] = (ushort)(this.keyCount[i, (int)dev] - 1);
+					this.keyCount[i, dev] = (ushort)(this.keyCount[i, dev] - 1);
 				}
 			}
 		}
@@ -53,16 +52,16 @@ namespace vguitar
 		public bool get_isPushStickUpKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStickUpKey(b, chataring);
+				flag = this.get_isPushStickUpKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -70,16 +69,16 @@ namespace vguitar
 		public bool get_isPushStickDownKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStickDownKey(b, chataring);
+				flag = this.get_isPushStickDownKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -87,16 +86,16 @@ namespace vguitar
 		public bool get_isPushStickLeftKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStickLeftKey(b, chataring);
+				flag = this.get_isPushStickLeftKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -104,16 +103,16 @@ namespace vguitar
 		public bool get_isPushStickRightKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStickRightKey(b, chataring);
+				flag = this.get_isPushStickRightKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -121,16 +120,16 @@ namespace vguitar
 		public bool get_isPushDpadUpKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushDpadUpKey(b, chataring);
+				flag = this.get_isPushDpadUpKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -138,16 +137,16 @@ namespace vguitar
 		public bool get_isPushDpadDownKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushDpadDownKey(b, chataring);
+				flag = this.get_isPushDpadDownKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -155,16 +154,16 @@ namespace vguitar
 		public bool get_isPushDpadLeftKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushDpadLeftKey(b, chataring);
+				flag = this.get_isPushDpadLeftKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -172,16 +171,16 @@ namespace vguitar
 		public bool get_isPushDpadRightKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushDpadRightKey(b, chataring);
+				flag = this.get_isPushDpadRightKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -189,16 +188,16 @@ namespace vguitar
 		public bool get_isPushAKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushAKey(b, chataring);
+				flag = this.get_isPushAKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -206,16 +205,16 @@ namespace vguitar
 		public bool get_isPushBKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushBKey(b, chataring);
+				flag = this.get_isPushBKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -223,16 +222,16 @@ namespace vguitar
 		public bool get_isPushXKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushXKey(b, chataring);
+				flag = this.get_isPushXKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -240,16 +239,16 @@ namespace vguitar
 		public bool get_isPushYKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushYKey(b, chataring);
+				flag = this.get_isPushYKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -257,16 +256,16 @@ namespace vguitar
 		public bool get_isPushLKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushLKey(b, chataring);
+				flag = this.get_isPushLKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -274,16 +273,16 @@ namespace vguitar
 		public bool get_isPushRKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushRKey(b, chataring);
+				flag = this.get_isPushRKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -294,34 +293,34 @@ namespace vguitar
 		/// </summary>
 		public int get_isPushLTrigger_all()
 		{
-			int num = 0;
-			byte b = 1;
-			while ((int)b < 5)
+			int rst = 0;
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				int num2 = this.get_isPushLTrigger(b);
-				if (num < num2)
+				int val = this.get_isPushLTrigger(dev);
+				if (rst < val)
 				{
-					num = num2;
+					rst = val;
 				}
-				b += 1;
+				dev++;
 			}
-			return num;
+			return rst;
 		}
 
 		public int get_isPushRTrigger_all()
 		{
-			int num = 0;
-			byte b = 1;
-			while ((int)b < 5)
+			int rst = 0;
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				int num2 = this.get_isPushRTrigger(b);
-				if (num < num2)
+				int val = this.get_isPushRTrigger(dev);
+				if (rst < val)
 				{
-					num = num2;
+					rst = val;
 				}
-				b += 1;
+				dev++;
 			}
-			return num;
+			return rst;
 		}
 
 		/// <summary>
@@ -331,81 +330,81 @@ namespace vguitar
 		/// </summary>
 		public int get_isPushLStickX_all()
 		{
-			int num = 0;
-			byte b = 1;
-			while ((int)b < 5)
+			int rst = 0;
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				int num2 = this.get_isPushLStickX(b);
-				if (Math.Abs(num) < Math.Abs(num2))
+				int val = this.get_isPushLStickX(dev);
+				if (Math.Abs(rst) < Math.Abs(val))
 				{
-					num = num2;
+					rst = val;
 				}
-				b += 1;
+				dev++;
 			}
-			return num;
+			return rst;
 		}
 
 		public int get_isPushLStickY_all()
 		{
-			int num = 0;
-			byte b = 1;
-			while ((int)b < 5)
+			int rst = 0;
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				int num2 = this.get_isPushLStickY(b);
-				if (Math.Abs(num) < Math.Abs(num2))
+				int val = this.get_isPushLStickY(dev);
+				if (Math.Abs(rst) < Math.Abs(val))
 				{
-					num = num2;
+					rst = val;
 				}
-				b += 1;
+				dev++;
 			}
-			return num;
+			return rst;
 		}
 
 		public int get_isPushRStickX_all()
 		{
-			int num = 0;
-			byte b = 1;
-			while ((int)b < 5)
+			int rst = 0;
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				int num2 = this.get_isPushRStickX(b);
-				if (Math.Abs(num) < Math.Abs(num2))
+				int val = this.get_isPushRStickX(dev);
+				if (Math.Abs(rst) < Math.Abs(val))
 				{
-					num = num2;
+					rst = val;
 				}
-				b += 1;
+				dev++;
 			}
-			return num;
+			return rst;
 		}
 
 		public int get_isPushRStickY_all()
 		{
-			int num = 0;
-			byte b = 1;
-			while ((int)b < 5)
+			int rst = 0;
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				int num2 = this.get_isPushRStickY(b);
-				if (Math.Abs(num) < Math.Abs(num2))
+				int val = this.get_isPushRStickY(dev);
+				if (Math.Abs(rst) < Math.Abs(val))
 				{
-					num = num2;
+					rst = val;
 				}
-				b += 1;
+				dev++;
 			}
-			return num;
+			return rst;
 		}
 
 		public bool get_isPushStartKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStartKey(b, chataring);
+				flag = this.get_isPushStartKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -413,16 +412,16 @@ namespace vguitar
 		public bool get_isPushBackKey_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushBackKey(b, chataring);
+				flag = this.get_isPushBackKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -430,16 +429,16 @@ namespace vguitar
 		public bool get_isPushStickR_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStickRKey(b, chataring);
+				flag = this.get_isPushStickRKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -447,16 +446,16 @@ namespace vguitar
 		public bool get_isPushStickL_all(ushort chataring)
 		{
 			bool flag = false;
-			byte b = 1;
-			while ((int)b < 5)
+			byte dev = 1;
+			while (dev < (byte)KEY.MAXDEV)
 			{
-				flag = this.get_isPushStickLKey(b, chataring);
+				flag = this.get_isPushStickLKey(dev, chataring);
 				if (flag)
 				{
-					this.playerIndex = this.dev2playerIndex(b);
+					this.playerIndex = this.dev2playerIndex(dev);
 					break;
 				}
-				b += 1;
+				dev++;
 			}
 			return flag;
 		}
@@ -469,22 +468,22 @@ namespace vguitar
 		/// chataring 3 with one Update per frame gives true on frame 0, false until the counter
 		/// reaches 0, then true each frame. With chataring 0 every held call returns true.
 		/// </summary>
-		private bool pushChataring(bool push, byte dev, byte keyKind, ushort chataring)
+		private bool pushChataring(bool push, byte dev, KEY keyKind, ushort chataring)
 		{
 			bool result = false;
 			if (push)
 			{
 				// A first press passes. A continued hold passes only once the countdown has
 				// expired.
-				if (!this.key[(int)keyKind, (int)dev] || this.keyCount[(int)keyKind, (int)dev] == 0)
+				if (!this.key[(int)keyKind, dev] || this.keyCount[(int)keyKind, dev] == 0)
 				{
 					// The counter is set only on the up-to-down change, so a long hold does not
 					// restart the delay.
-					if (!this.key[(int)keyKind, (int)dev])
+					if (!this.key[(int)keyKind, dev])
 					{
-						this.keyCount[(int)keyKind, (int)dev] = chataring;
+						this.keyCount[(int)keyKind, dev] = chataring;
 					}
-					this.key[(int)keyKind, (int)dev] = true;
+					this.key[(int)keyKind, dev] = true;
 					result = true;
 				}
 			}
@@ -492,7 +491,7 @@ namespace vguitar
 			{
 				// A release clears the latch so that the next press counts as fresh. The counter
 				// is left to run down.
-				this.key[(int)keyKind, (int)dev] = false;
+				this.key[(int)keyKind, dev] = false;
 			}
 			return result;
 		}
@@ -516,7 +515,7 @@ namespace vguitar
 			{
 				cPushKey = new cKey.cPushKeyUp();
 			}
-			return this.pushChataring(cPushKey.pushStickUp(), dev, 2, chataring);
+			return this.pushChataring(cPushKey.pushStickUp(), dev, KEY.STICK_UP, chataring);
 		}
 
 		public bool get_isPushStickDownKey(byte dev, ushort chataring)
@@ -531,7 +530,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyDown();
 			}
 			bool push = cPushKey.pushStickDown();
-			return this.pushChataring(push, dev, 3, chataring);
+			return this.pushChataring(push, dev, KEY.STICK_DOWN, chataring);
 		}
 
 		public bool get_isPushStickLeftKey(byte dev, ushort chataring)
@@ -546,7 +545,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyLeft();
 			}
 			bool push = cPushKey.pushStickLeft();
-			return this.pushChataring(push, dev, 0, chataring);
+			return this.pushChataring(push, dev, KEY.STICK_LEFT, chataring);
 		}
 
 		public bool get_isPushStickRightKey(byte dev, ushort chataring)
@@ -561,7 +560,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyRight();
 			}
 			bool push = cPushKey.pushStickRight();
-			return this.pushChataring(push, dev, 1, chataring);
+			return this.pushChataring(push, dev, KEY.STICK_RIGHT, chataring);
 		}
 
 		public bool get_isPushDpadUpKey(byte dev, ushort chataring)
@@ -576,7 +575,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyUp();
 			}
 			bool push = cPushKey.pushDpadUp();
-			return this.pushChataring(push, dev, 6, chataring);
+			return this.pushChataring(push, dev, KEY.DPAD_UP, chataring);
 		}
 
 		public bool get_isPushDpadDownKey(byte dev, ushort chataring)
@@ -591,7 +590,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyDown();
 			}
 			bool push = cPushKey.pushDpadDown();
-			return this.pushChataring(push, dev, 7, chataring);
+			return this.pushChataring(push, dev, KEY.DPAD_DOWN, chataring);
 		}
 
 		public bool get_isPushDpadLeftKey(byte dev, ushort chataring)
@@ -606,7 +605,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyLeft();
 			}
 			bool push = cPushKey.pushDpadLeft();
-			return this.pushChataring(push, dev, 4, chataring);
+			return this.pushChataring(push, dev, KEY.DPAD_LEFT, chataring);
 		}
 
 		public bool get_isPushDpadRightKey(byte dev, ushort chataring)
@@ -621,7 +620,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyRight();
 			}
 			bool push = cPushKey.pushDpadRight();
-			return this.pushChataring(push, dev, 5, chataring);
+			return this.pushChataring(push, dev, KEY.DPAD_RIGHT, chataring);
 		}
 
 		public bool get_isPushStickLKey(byte dev, ushort chataring)
@@ -636,7 +635,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyStickL();
 			}
 			bool push = cPushKey.pushSL();
-			return this.pushChataring(push, dev, 14, chataring);
+			return this.pushChataring(push, dev, KEY.SL, chataring);
 		}
 
 		public bool get_isPushStickRKey(byte dev, ushort chataring)
@@ -651,7 +650,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyStickR();
 			}
 			bool push = cPushKey.pushSR();
-			return this.pushChataring(push, dev, 15, chataring);
+			return this.pushChataring(push, dev, KEY.SR, chataring);
 		}
 
 		/// <summary>
@@ -670,7 +669,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeySpace();
 			}
 			bool push = cPushKey.pushA();
-			return this.pushChataring(push, dev, 8, chataring);
+			return this.pushChataring(push, dev, KEY.A, chataring);
 		}
 
 		public bool get_isPushBKey(byte dev, ushort chataring)
@@ -687,7 +686,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyUp();
 			}
 			bool push = cPushKey.pushB();
-			return this.pushChataring(push, dev, 9, chataring);
+			return this.pushChataring(push, dev, KEY.B, chataring);
 		}
 
 		public bool get_isPushStartKey(byte dev, ushort chataring)
@@ -702,7 +701,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyButtonStart();
 			}
 			bool push = cPushKey.pushStart();
-			return this.pushChataring(push, dev, 16, chataring);
+			return this.pushChataring(push, dev, KEY.START, chataring);
 		}
 
 		public bool get_isPushBackKey(byte dev, ushort chataring)
@@ -717,7 +716,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyButtonBack();
 			}
 			bool push = cPushKey.pushBack();
-			return this.pushChataring(push, dev, 17, chataring);
+			return this.pushChataring(push, dev, KEY.BACK, chataring);
 		}
 
 		public bool get_isPushLKey(byte dev, ushort chataring)
@@ -732,7 +731,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyButtonL();
 			}
 			bool push = cPushKey.pushLB();
-			return this.pushChataring(push, dev, 12, chataring);
+			return this.pushChataring(push, dev, KEY.LB, chataring);
 		}
 
 		public bool get_isPushRKey(byte dev, ushort chataring)
@@ -747,7 +746,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyButtonR();
 			}
 			bool push = cPushKey.pushRB();
-			return this.pushChataring(push, dev, 13, chataring);
+			return this.pushChataring(push, dev, KEY.RB, chataring);
 		}
 
 		public bool get_isPushYKey(byte dev, ushort chataring)
@@ -762,7 +761,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyButtonY();
 			}
 			bool push = cPushKey.pushY();
-			return this.pushChataring(push, dev, 11, chataring);
+			return this.pushChataring(push, dev, KEY.Y, chataring);
 		}
 
 		public bool get_isPushXKey(byte dev, ushort chataring)
@@ -777,7 +776,7 @@ namespace vguitar
 				cPushKey = new cKey.cPushKeyButtonX();
 			}
 			bool push = cPushKey.pushX();
-			return this.pushChataring(push, dev, 10, chataring);
+			return this.pushChataring(push, dev, KEY.X, chataring);
 		}
 
 		/// <summary>
@@ -809,7 +808,6 @@ namespace vguitar
 			{
 				cPushKey = new cKey.cPushKey();
 			}
-			cPushKey.pushRT();
 			return cPushKey.pushRT();
 		}
 
@@ -824,7 +822,6 @@ namespace vguitar
 			{
 				cPushKey = new cKey.cPushKey();
 			}
-			cPushKey.pushRSX();
 			return cPushKey.pushRSX();
 		}
 
@@ -839,7 +836,6 @@ namespace vguitar
 			{
 				cPushKey = new cKey.cPushKey();
 			}
-			cPushKey.pushRSY();
 			return cPushKey.pushRSY();
 		}
 
@@ -854,7 +850,6 @@ namespace vguitar
 			{
 				cPushKey = new cKey.cPushKey();
 			}
-			cPushKey.pushLSX();
 			return cPushKey.pushLSX();
 		}
 
@@ -869,7 +864,6 @@ namespace vguitar
 			{
 				cPushKey = new cKey.cPushKey();
 			}
-			cPushKey.pushLSY();
 			return cPushKey.pushLSY();
 		}
 
@@ -1051,7 +1045,7 @@ namespace vguitar
 			{
 				// Strict threshold: exactly -0.5 does not count as left. The other stick
 				// directions use the same half-deflection rule.
-				if ((double)GamePad.GetState(this.idx).ThumbSticks.Left.X < -0.5)
+				if (GamePad.GetState(this.idx).ThumbSticks.Left.X < -0.5)
 				{
 					return true;
 				}
@@ -1099,7 +1093,7 @@ namespace vguitar
 
 			public override bool pushStickRight()
 			{
-				if ((double)GamePad.GetState(this.idx).ThumbSticks.Left.X > 0.5)
+				if (GamePad.GetState(this.idx).ThumbSticks.Left.X > 0.5)
 				{
 					return true;
 				}
@@ -1145,7 +1139,7 @@ namespace vguitar
 
 			public override bool pushStickUp()
 			{
-				if ((double)GamePad.GetState(this.idx).ThumbSticks.Left.Y > 0.5)
+				if (GamePad.GetState(this.idx).ThumbSticks.Left.Y > 0.5)
 				{
 					return true;
 				}
@@ -1191,7 +1185,7 @@ namespace vguitar
 
 			public override bool pushStickDown()
 			{
-				if ((double)GamePad.GetState(this.idx).ThumbSticks.Left.Y < -0.5)
+				if (GamePad.GetState(this.idx).ThumbSticks.Left.Y < -0.5)
 				{
 					return true;
 				}
