@@ -46,8 +46,8 @@ namespace vguitar
         string saveFileName;
 
         int exitTime = 0;
-        int mode = 0;
-        int phase = 1;
+        MODE mode = MODE.NONE;
+        PHASE phase = PHASE.TITLE;
         Color color1 = Color.White;
         Color color2 = Color.White;
         bool isTrial;
@@ -71,8 +71,8 @@ namespace vguitar
         public Game1()
         {
             graphicsDeviceManager = new GraphicsDeviceManager(this);
-            graphicsDeviceManager.PreferredBackBufferWidth = 1280;
-            graphicsDeviceManager.PreferredBackBufferHeight = 720;
+            graphicsDeviceManager.PreferredBackBufferWidth = (int)SCREEN.WIDTH;
+            graphicsDeviceManager.PreferredBackBufferHeight = (int)SCREEN.HEIGHT;
             Content.RootDirectory = "Content";
             //add gamercomponent
             Components.Add(new Microsoft.Xna.Framework.GamerServices.GamerServicesComponent(this));
@@ -119,9 +119,9 @@ namespace vguitar
 
         protected override void Initialize()
         {
-            mode = 1;
+            mode = MODE.NORMAL;
             //ストレージ選択画面
-            trig_openStorageSelector(0);
+            trig_openStorageSelector((int)STORAGE.ENV);
             base.Initialize();
         }
 
@@ -143,11 +143,11 @@ namespace vguitar
             QC.LoadContent();
             metro.LoadContent();
 
-            font[0] = Content.Load<SpriteFont>(@"Fonts/IPAG18");
-            font[1] = Content.Load<SpriteFont>(@"Fonts/IPAG25");
-            font[2] = Content.Load<SpriteFont>(@"Fonts/IPAG35");
-            font[3] = Content.Load<SpriteFont>(@"Fonts/IPAG50");
-            font[4] = Content.Load<SpriteFont>(@"Fonts/IPAM60");
+            font[(int)FONT.IPAG18] = Content.Load<SpriteFont>(@"Fonts/IPAG18");
+            font[(int)FONT.IPAG25] = Content.Load<SpriteFont>(@"Fonts/IPAG25");
+            font[(int)FONT.IPAG35] = Content.Load<SpriteFont>(@"Fonts/IPAG35");
+            font[(int)FONT.IPAG50] = Content.Load<SpriteFont>(@"Fonts/IPAG50");
+            font[(int)FONT.IPAM60] = Content.Load<SpriteFont>(@"Fonts/IPAM60");
 
             init(menu.getVal());
         }
@@ -214,26 +214,26 @@ namespace vguitar
             base.Update(gameTime);
         }
 
-        void phase_routine(GameTime gameTime, int phase)
+        void phase_routine(GameTime gameTime, PHASE phase)
         {
             switch (phase)
             {
-                case 0://スタート画面
+                case PHASE.START://スタート画面
                     phase_start();
                     break;
-                case 1://タイトル(スタートボタンの入力待ち)
+                case PHASE.TITLE://タイトル(スタートボタンの入力待ち)
                     phase_title();
                     break;
-                case 2://main画面
+                case PHASE.MAIN://main画面
                     phase_main(gameTime);
                     break;
-                case 3://終了時
+                case PHASE.END://終了時
                     phase_end();
                     break;
-                case 4://終了時、体験版の場合
+                case PHASE.END_TRIAL://終了時、体験版の場合
                     phase_endTrial();
                     break;
-                case 5://終了
+                case PHASE.EXIT://終了
                     phase_exit();
                     break;
             }
@@ -252,7 +252,7 @@ namespace vguitar
         /// </summary>
         void phase_title()
         {
-            openStorageSelector(0);
+            openStorageSelector((int)STORAGE.ENV);
             nextPhase(300, -3);
         }
 
@@ -401,7 +401,7 @@ namespace vguitar
 
         public bool isMode_CHORD()
         {
-            if (mode >= 2 && mode <= 3) return true;
+            if (mode >= MODE.CHORD1 && mode <= MODE.CHORD2) return true;
             return false;
         }
 
@@ -409,23 +409,23 @@ namespace vguitar
         void keyInput(GameTime gameTime)
         {
             //開始処理中ならreturn
-            if (mode == 0)
+            if (mode == MODE.NONE)
             {
                 return;
             }
 
             // The menu is checked first, so Start opens the menu even when the cursor is over
             // another button.
-            if (mode != 6 && mode != 7)
+            if (mode != MODE.QC && mode != MODE.METRO)
             {
                 if (keyInputMenuOn()) return;
 
             }
-            if (mode != 6 && mode != 8)
+            if (mode != MODE.QC && mode != MODE.MENU)
             {
                 if (keyInputMetroOn(gameTime)) return;
             }
-            if (mode != 7 && mode != 8)
+            if (mode != MODE.METRO && mode != MODE.MENU)
             {
                 if (keyInputQCSaveOn()) return;
             }
@@ -435,28 +435,28 @@ namespace vguitar
             //Xキー　に対応して　chord select画面がopen
             if (key.get_isPushXKey_all(0) || ((chordSelect.onCursor1) && (key.get_isPushAKey_all(0))))
             {
-                mode = 2;
+                mode = MODE.CHORD1;
                 keyInputChord1();//mode:2
                 return;
             }
 
             if (key.get_isPushYKey_all(0) || ((chordSelect.onCursor2) && (key.get_isPushAKey_all(0))))
             {
-                mode = 3;
+                mode = MODE.CHORD2;
                 keyInputChord2();//mode:3
                 return;
             }
 
             if (penta.onCursor && key.get_isPushAKey_all(0))
             {
-                mode = 4;
+                mode = MODE.PENTA;
                 keyInputPenta();
                 return;
             }
 
             if (tab.onCursor && key.get_isPushAKey_all(0))
             {
-                mode = 5;
+                mode = MODE.TAB;
                 keyInputTAB();//mode:5
                 return;
             }
@@ -480,7 +480,7 @@ namespace vguitar
             keyInputChordDefine();
             keyInputPitch();
             keyInputMute();
-            mode = 1;
+            mode = MODE.NORMAL;
         }
 
         /// <summary>
@@ -489,12 +489,12 @@ namespace vguitar
         /// </summary>
         bool keyInputMetroOn(GameTime gameTime)
         {
-            if (mode != 7)
+            if (mode != MODE.METRO)
             {
                 if (key.get_isPushBackKey_all(65535) || ((metro.onCursor) && (key.get_isPushAKey_all(65535))))
                 {
                     metro.open();
-                    mode = 7;
+                    mode = MODE.METRO;
                     metroCount.setValue(metro.getValue());
                     sound.se_open(audioManager);
                     return true;
@@ -513,7 +513,7 @@ namespace vguitar
             if (key.get_isPushBKey_all(65535))
             {
                 metro.close();
-                mode = 1;
+                mode = MODE.NORMAL;
                 sound.se_close(audioManager);
                 return;
             }
@@ -571,12 +571,12 @@ namespace vguitar
 
         bool keyInputMenuOn()
         {
-            if (mode != 8)
+            if (mode != MODE.MENU)
             {
                 if (key.get_isPushStartKey_all(65535) || ((menu.onCursor) && (key.get_isPushAKey_all(65535))))
                 {
                     menu.Start();
-                    mode = 8;
+                    mode = MODE.MENU;
                     sound.se_open(audioManager);
                     return true;
                 }
@@ -599,7 +599,7 @@ namespace vguitar
             {
                 init(menu.getVal());
                 menu.End();
-                mode = 1;
+                mode = MODE.NORMAL;
                 saveEnv();
                 mute();
                 sound.se_close(audioManager);
@@ -610,10 +610,10 @@ namespace vguitar
                 int k = menu.getKind();
                 switch (k)
                 {
-                    case 0:
+                    case (int)MENU.GUITAR:
                         sound.se_guitar(audioManager, menu.getGuitarKindString());
                         break;
-                    case 8:// marketplace
+                    case (int)MENU.TRIAL:// marketplace
                         if (!Guide.IsVisible)
                         {
                             Guide.ShowMarketplace(playerIndex);
@@ -622,10 +622,10 @@ namespace vguitar
                         break;
                     // Exit sets exitTime. phase_main then starts the end sequence on the next
                     // frame the delay allows.
-                    case 9:// exit
+                    case (int)MENU.EXIT:// exit
                         exitTime = 90;
                         menu.End();
-                        mode = 1;
+                        mode = MODE.NORMAL;
                         sound.se_end(audioManager);
                         return;
                     default:
@@ -670,21 +670,21 @@ namespace vguitar
         bool keyInputQCSaveOn()
         {
             bool inputs = false;
-            if (mode != 6)
+            if (mode != MODE.QC)
             {
                 if (QC.onCursor && key.get_isPushAKey_all(65535))
                 {
                     QC.Start();
                     if (storageDeviceQC == null)
                     {
-                        trig_openStorageSelector(1);
+                        trig_openStorageSelector((int)STORAGE.QC);
                     }
                     else
                     {
                         loadQCIndex();
                     }
                     sound.se_open(audioManager);
-                    mode = 6;
+                    mode = MODE.QC;
                     inputs = true;
                 }
             }
@@ -739,7 +739,7 @@ namespace vguitar
             }
             if (key.get_isPushYKey_all(65535))
             {
-                trig_openStorageSelector(1);
+                trig_openStorageSelector((int)STORAGE.QC);
             }
             if (key.get_isPushXKey_all(65535))
             {
@@ -1135,7 +1135,7 @@ namespace vguitar
             color2 = col;
         }
 
-        private static SpriteFont[] font = new SpriteFont[5];
+        private static SpriteFont[] font = new SpriteFont[(int)FONT.MAX];
         /// <summary>
         /// str holds one entry per language, indexed by language, with 0 for English and 1 for
         /// Japanese. col2 is drawn first and col1 on top, offset by (-2,+2), which gives a
@@ -1174,12 +1174,12 @@ namespace vguitar
             GraphicsDevice.Clear(new Color(50, 100, 50));
 
             spriteBatch.Begin();
-            spriteBatch.Draw(tex_back, new Rectangle(0, 0, 1280, 720), this.color2);
+            spriteBatch.Draw(tex_back, new Rectangle(0, 0, (int)SCREEN.WIDTH, (int)SCREEN.HEIGHT), this.color2);
             spriteBatch.End();
 
             // Phases 4 and above draw the trial notice in place of the instrument. The fade
             // overlay and title are drawn after either one so they cover it.
-            if (phase < 4)
+            if (phase < PHASE.END_TRIAL)
             {
                 drawMain(gameTime);
             }
@@ -1189,7 +1189,7 @@ namespace vguitar
             }
             spriteBatch.Begin();
             if (colorFade.A != 0)
-                spriteBatch.Draw(tex_fade, new Rectangle(0, 0, 1280, 720), colorFade);
+                spriteBatch.Draw(tex_fade, new Rectangle(0, 0, (int)SCREEN.WIDTH, (int)SCREEN.HEIGHT), colorFade);
             if (colorTitle.A != 0)
                 spriteBatch.Draw(tex_title, new Vector2(420, 100), colorTitle);
             spriteBatch.End();
@@ -1205,7 +1205,7 @@ namespace vguitar
 
             // In mode 4 the scale panel is drawn after the chord panel, so it sits on top. In
             // other modes the chord panel is drawn on top.
-            if (mode == 4)
+            if (mode == MODE.PENTA)
             {
                 chordSelect.Draw(spriteBatch, mode, color1);
                 penta.Draw(spriteBatch, mode, color1);
@@ -1267,41 +1267,41 @@ namespace vguitar
             {
                 switch (mode)
                 {
-                    case 0://no cursor FADE IN・OUT
+                    case MODE.NONE://no cursor FADE IN・OUT
                         rst = 0;
                         break;
-                    case 6://QC_save
+                    case MODE.QC://QC_save
                         cursor.posSave(QC.getCurX(), QC.getCurY());
                         rst = 4;
                         break;
-                    case 5://tab
+                    case MODE.TAB://tab
                         cursor.posSave(tab.getCurX(), tab.getCurY());
                         rst = 4;
                         break;
-                    case 2://chord1
+                    case MODE.CHORD1://chord1
                         cursor.posSave(400, 430);
                         rst = 7;
                         break;
-                    case 3://chord2
+                    case MODE.CHORD2://chord2
                         cursor.posSave(455, 430);
                         rst = 7;
                         break;
-                    case 4://penta
+                    case MODE.PENTA://penta
                         cursor.posSave(430, 550);
                         rst = 7;
                         break;
-                    case 7://metronome
+                    case MODE.METRO://metronome
                         cursor.posSave(metro.getCurX(), metro.getCurY());
                         rst = 4;// hand
                         break;
-                    case 8://menu
+                    case MODE.MENU://menu
                         switch (menu.getKind())
                         {
-                            case 8:
-                            case 9:
+                            case (int)MENU.TRIAL:
+                            case (int)MENU.EXIT:
                                 rst = 0;
                                 break;
-                            case 0://guitar
+                            case (int)MENU.GUITAR://guitar
                                 rst = 6;
                                 break;
                             default:
@@ -1366,16 +1366,16 @@ namespace vguitar
                 AsyncCallback func;
                 switch (kind)
                 {
-                    case 0:
+                    case (int)STORAGE.ENV:
                         func = new AsyncCallback(CallbackStorageDeviceSelectorEnv);
                         break;
-                    case 1:
+                    case (int)STORAGE.QC:
                         func = new AsyncCallback(CallbackStorageDeviceSelectorQC);
                         break;
-                    case 2:
+                    case (int)STORAGE.LOADQC:
                         func = new AsyncCallback(CallbackStorageDeviceSelectorLoadQC);
                         break;
-                    case 3:
+                    case (int)STORAGE.SAVEQC:
                         func = new AsyncCallback(CallbackStorageDeviceSelectorSaveQC);
                         break;
                     default:
@@ -1545,12 +1545,11 @@ namespace vguitar
         /// </summary>
         void saveEnv()
         {
-            int[] val = new int[10];
-            val = menu.getVal();
+            int[] val = menu.getVal();
             val[9] = 0;//flag_del 現在未使用
             if (!saveEnvStorage(val))
             {
-                trig_openStorageSelector(0);
+                trig_openStorageSelector((int)STORAGE.ENV);
             }
         }
 
@@ -1654,7 +1653,7 @@ namespace vguitar
             // A null result means the box was dismissed. Only 0, the first button ("Yes"), acts.
             // Setting mode to 6 returns input to the quick-chord panel.
             int? result = Guide.EndShowMessageBox(ar);
-            mode = 6;
+            mode = MODE.QC;
             if (result == 0)
             {
                 if (loadQC(QC.getSaveIndex()))
@@ -1669,7 +1668,7 @@ namespace vguitar
         void callBackShowMessageSave(IAsyncResult ar)
         {
             int? result = Guide.EndShowMessageBox(ar);
-            mode = 6;
+            mode = MODE.QC;
             if (result == 0)
             {
                 saveQC(QC.getSaveIndex(), saveFileName);
@@ -1680,7 +1679,7 @@ namespace vguitar
         void callBackShowMessageDelete(IAsyncResult ar)
         {
             int? result = Guide.EndShowMessageBox(ar);
-            mode = 6;
+            mode = MODE.QC;
             if (result == 0)
             {
                 if (deleteQC(QC.getSaveIndex()))
@@ -1695,7 +1694,7 @@ namespace vguitar
         void QC_end()
         {
             QC.End();
-            mode = 1;
+            mode = MODE.NORMAL;
             setDelay(30);
         }
 
@@ -1716,7 +1715,7 @@ namespace vguitar
             }
             else
             {
-                trig_openStorageSelector(1);
+                trig_openStorageSelector((int)STORAGE.QC);
             }
         }
 
@@ -1879,8 +1878,8 @@ namespace vguitar
         /// </summary>
         string[] loadQCFileName(string path)
         {
-            string[] tmp = new string[50];
-            for (int i = 0; i < 50; i++)
+            string[] tmp = new string[(int)QCSAVE.NUM];
+            for (int i = 0; i < (int)QCSAVE.NUM; i++)
             {
                 string path2 = string.Format(path + "{0}", i);
                 tmp[i] = "";
@@ -1915,8 +1914,8 @@ namespace vguitar
         /// </summary>
         DateTime[] loadQCFileTime(string path)
         {
-            DateTime[] tmp = new DateTime[50];
-            for (int i = 0; i < 50; i++)
+            DateTime[] tmp = new DateTime[(int)QCSAVE.NUM];
+            for (int i = 0; i < (int)QCSAVE.NUM; i++)
             {
                 string path2 = string.Format(path + "{0}", i);
                 if (File.Exists(path2))
@@ -1931,8 +1930,7 @@ namespace vguitar
         {
             bool res = true;
             DateTime date = new DateTime();
-            int[, ,] data = new int[5, 7, 6];
-            data = chordDefine.getData();
+            int[, ,] data = chordDefine.getData();
             if (saveQCStorage(index, data, name, ref date))
             {
                 QC.setFileName(name);
@@ -2163,7 +2161,7 @@ namespace vguitar
             }
             else
             {
-                mode = 6;
+                mode = MODE.QC;
             }
             setDelay(30);
         }

@@ -141,9 +141,9 @@ namespace vguitar
         }
 
         // 2か3の時はtrueを返す
-        private bool isChordSelect(int mode)
+        private bool isChordSelect(MODE mode)
         {
-            if (mode >= 2 && mode <= 3)
+            if (mode >= MODE.CHORD1 && mode <= MODE.CHORD2)
                 return true;
 
             return false;
@@ -242,7 +242,7 @@ namespace vguitar
 
 
         //　大元
-        public void Draw(SpriteBatch spriteBatch, int mode, Color color1)
+        public void Draw(SpriteBatch spriteBatch, MODE mode, Color color1)
         {
             // Everything in this method is drawn within a single Begin/End pair.
             spriteBatch.Begin();
@@ -257,20 +257,20 @@ namespace vguitar
             Game1.drawString(spriteBatch, 0, draw, new Vector2(580, 513), Color.White, new Color((byte)0x50, (byte)0x50, (byte)0x50));
 
             // 1小節目
-            if (mode != 2)
+            if (mode != MODE.CHORD1)
                 drawChord1(spriteBatch, mode);
 
             // 3小節目
-            if (mode != 3)
+            if (mode != MODE.CHORD2)
                 drawChord2(spriteBatch, mode);
 
 
             // 2小節目
-            if (mode == 2)
+            if (mode == MODE.CHORD1)
                 drawChord1_win(spriteBatch, color1);
 
             // 4小節目
-            if (mode == 3)
+            if (mode == MODE.CHORD2)
                 drawChord2_win(spriteBatch, color1);
 
             // 3分音符の3つ
@@ -316,7 +316,7 @@ namespace vguitar
 
 
         // 1小節目 非アクティブ
-        public void drawChord1(SpriteBatch spriteBatch, int mode)
+        public void drawChord1(SpriteBatch spriteBatch, MODE mode)
         {
             // 何も選択されていないときの表示
             string draw = "-";
@@ -384,7 +384,7 @@ namespace vguitar
 
 
         // 2小節目 非アクティブ
-        public void drawChord2(SpriteBatch spriteBatch, int mode)
+        public void drawChord2(SpriteBatch spriteBatch, MODE mode)
         {
             // I# V# Vb だったら
             int x_scale = 40;
@@ -409,7 +409,7 @@ namespace vguitar
 
 
         // 3分音符 LMH に押さないと判定されない
-        private void drawChord3(SpriteBatch spriteBatch, int mode, Color color1)
+        private void drawChord3(SpriteBatch spriteBatch, MODE mode, Color color1)
         {
             // 座標決め
             int offx = 290;

@@ -91,11 +91,11 @@ namespace vguitar
             }
         }
 
-        public void Draw(SpriteBatch spriteBatch, int mode, Color color1)
+        public void Draw(SpriteBatch spriteBatch, MODE mode, Color color1)
         {
             cChordString cs = new cChordString();
             spriteBatch.Begin();
-            if (mode == 4)
+            if (mode == MODE.PENTA)
             {
                 // 選択中の行を固定して一覧をスクロール
                 for (int i = 0; i < (int)PENTA.NUM; i++)

@@ -19,13 +19,13 @@ namespace vguitar.Tests
             {
                 chooseExit(p);
                 int frames = 0;
-                while (p.get<int>("phase") < 4 && frames++ < 400) p.quickFrame();
-                Assert.Equal(4, p.get<int>("phase"));
+                while (p.get<PHASE>("phase") < PHASE.END_TRIAL && frames++ < 400) p.quickFrame();
+                Assert.Equal(PHASE.END_TRIAL, p.get<PHASE>("phase"));
                 p.frames(1);
                 Assert.False(p.exiting());
                 while (!p.exiting() && frames++ < 1500) p.quickFrame();
                 Assert.True(p.exiting());
-                Assert.Equal(5, p.get<int>("phase"));
+                Assert.Equal(PHASE.EXIT, p.get<PHASE>("phase"));
             }
             using (cPlay p = new cPlay(false))
             {
@@ -33,7 +33,7 @@ namespace vguitar.Tests
                 int frames = 0;
                 while (!p.exiting() && frames++ < 400) p.quickFrame();
                 Assert.True(p.exiting());
-                Assert.Equal(4, p.get<int>("phase"));
+                Assert.Equal(PHASE.END_TRIAL, p.get<PHASE>("phase"));
             }
         }
     }

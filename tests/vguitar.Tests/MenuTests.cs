@@ -14,7 +14,7 @@ namespace vguitar.Tests
             using (cPlay p = new cPlay(false, dir))
             {
                 p.press(Keys.Enter);
-                Assert.Equal(8, p.get<int>("mode"));
+                Assert.Equal(MODE.MENU, p.get<MODE>("mode"));
                 // guitar +1, tuning +1, volume -1, neck +1, R +1, G +1, B +1, language +1
                 Keys[] change = { Keys.Right, Keys.Right, Keys.Left, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right };
                 foreach (Keys k in change)
@@ -23,7 +23,7 @@ namespace vguitar.Tests
                     p.press(Keys.Down);
                 }
                 p.press(Keys.X);
-                Assert.Equal(1, p.get<int>("mode"));
+                Assert.Equal(MODE.NORMAL, p.get<MODE>("mode"));
                 Assert.Equal(new[] { 26, 21, 18, 14, 9, 2 }, p.get<cGen>("gen").tuning);
                 Assert.Equal("chorus", cPlay.get<string>(p.get<AudioManager>("audioManager"), "instrument"));
                 Assert.Equal(1, cPlay.get<int>(p.get<cFlet>("flet"), "neck"));

@@ -17,7 +17,7 @@ namespace vguitar.Tests
                 cMetroCount count = p.get<cMetroCount>("metroCount");
                 AudioManager am = p.get<AudioManager>("audioManager");
                 p.press(Keys.Back);
-                Assert.Equal(7, p.get<int>("mode"));
+                Assert.Equal(MODE.METRO, p.get<MODE>("mode"));
                 // beats 4 -> 3, note value quarter -> eighth, tempo 120 -> 121, tone drums -> digital
                 p.press(Keys.Down);
                 p.press(Keys.Right);
@@ -50,7 +50,7 @@ namespace vguitar.Tests
                 p.press(Keys.Z);
                 Assert.False(count.isPlay());
                 p.press(Keys.X);
-                Assert.Equal(1, p.get<int>("mode"));
+                Assert.Equal(MODE.NORMAL, p.get<MODE>("mode"));
             }
         }
 

@@ -28,7 +28,7 @@ namespace vguitar.Tests
                     File.WriteAllBytes(Path.Combine(p.container, "saveqc1"), new byte[] { 0, 0 });
                     p.cursorTo(100, 640);
                     p.press(Keys.Z);
-                    Assert.Equal(6, p.get<int>("mode"));
+                    Assert.Equal(MODE.QC, p.get<MODE>("mode"));
                     Assert.Equal("**BrokenFile", qc.getName(1));
 
                     // trial: A only answers with the trial message
@@ -59,7 +59,7 @@ namespace vguitar.Tests
                     p.press(Keys.Z);
                     p.settle();
                     Assert.Equal(12, data[0, 0, 5]);
-                    Assert.Equal(1, p.get<int>("mode"));
+                    Assert.Equal(MODE.NORMAL, p.get<MODE>("mode"));
 
                     // listed again on the next opening; then deleted
                     qc.init();
@@ -81,7 +81,7 @@ namespace vguitar.Tests
                     p.settle();
                     Assert.Equal("**BrokenFile", qc.getName(1));
                     Assert.Equal(-1, data[0, 0, 5]);
-                    Assert.Equal(1, p.get<int>("mode"));
+                    Assert.Equal(MODE.NORMAL, p.get<MODE>("mode"));
                 }
             }
             finally

@@ -9,8 +9,8 @@ namespace vguitar.Tests
         {
             using (cPlay p = new cPlay())
             {
-                Assert.Equal(2, p.get<int>("phase"));
-                Assert.Equal(1, p.get<int>("mode"));
+                Assert.Equal(PHASE.MAIN, p.get<PHASE>("phase"));
+                Assert.Equal(MODE.NORMAL, p.get<MODE>("mode"));
                 Assert.NotNull(p.get<object>("tex_back"));
                 Assert.True(System.IO.File.Exists(System.IO.Path.Combine(p.container, System.Environment.UserName + "env")));
                 p.frames(60);

@@ -16,7 +16,7 @@ namespace vguitar.Tests
                 p.cursorTo(1040, 100 + 40 + 4 * 40 + 20);
                 p.hold(Keys.Z);
                 p.quickFrame();
-                Assert.Equal(5, p.get<int>("mode"));
+                Assert.Equal(MODE.TAB, p.get<MODE>("mode"));
                 p.hold(Keys.Z, Keys.Up);
                 p.quickFrame();
                 Assert.Equal(new[] { 0, 1, 0, 2, 3, -1 }, gen.pos);

@@ -28,7 +28,7 @@ namespace vguitar.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", saveDir);
             game = new Game1();
             game.IsFixedTimeStep = false;
-            for (int i = 0; i < 2000 && !(get<int>("phase") == 2 && get<long>("delayTime") == 0); i++)
+            for (int i = 0; i < 2000 && !(get<PHASE>("phase") == PHASE.MAIN && get<long>("delayTime") == 0); i++)
                 quickFrame();
         }
 
