@@ -354,17 +354,16 @@ namespace vguitar
                 spriteBatch.Draw(this.tex_chord_bg, new Rectangle(drawx, drawy, cChordDefine.draww, cChordDefine.drawh), color1);
                 if (this.cursorIdx == i)
                 {
-                    // draww (200) doubles as the alpha value of the highlight.
-                    spriteBatch.Draw(this.tex_panel_add, new Rectangle(drawx, drawy, cChordDefine.draww, cChordDefine.drawh), new Color((byte)255, (byte)255, (byte)255, (byte)cChordDefine.draww));
+                    spriteBatch.Draw(this.tex_panel_add, new Rectangle(drawx, drawy, cChordDefine.draww, cChordDefine.drawh), new Color(255, 255, 255, 200));
                 }
                 if (this.idx == i)
                 {
-                    spriteBatch.Draw(this.tex_panel_add, new Rectangle(drawx - 5, drawy - 5, cChordDefine.draww + 10, cChordDefine.drawh + 10), new Color((byte)255, (byte)0, (byte)50, (byte)cChordDefine.draww));
+                    spriteBatch.Draw(this.tex_panel_add, new Rectangle(drawx - 5, drawy - 5, cChordDefine.draww + 10, cChordDefine.drawh + 10), new Color(255, 0, 50, 200));
                 }
 
                 String[] str = { name[page, i], name[page, i] };
 
-                Game1.drawString(spriteBatch, 0, str, new Vector2((float)(drawx + 10), (float)(drawy + 4)), Color.White, Color.Blue);
+                Game1.drawString(spriteBatch, 0, str, new Vector2(drawx + 10, drawy + 4), Color.White, Color.Blue);
             }
 
             Game1.drawString_com(spriteBatch, 0, String.Format("({0}/{1})",page+1,5), new Vector2(400, 540), Color.White, Color.DarkGreen);

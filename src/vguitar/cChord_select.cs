@@ -254,7 +254,7 @@ namespace vguitar
             spriteBatch.Draw(tex_x, new Rectangle(510, 510, 30, 30), Color.White);
             spriteBatch.Draw(tex_y, new Rectangle(540, 510, 30, 30), Color.White);
             string[] draw = new string[2] { "Chord Select", "コード選択" };
-            Game1.drawString(spriteBatch, 0, draw, new Vector2(580, 513), Color.White, new Color((byte)0x50, (byte)0x50, (byte)0x50));
+            Game1.drawString(spriteBatch, 0, draw, new Vector2(580, 513), Color.White, new Color(0x50, 0x50, 0x50));
 
             // 1小節目
             if (mode != MODE.CHORD1)
@@ -295,7 +295,7 @@ namespace vguitar
                 if (i == chord1)
                 {
                     tex = tex_panel_add;
-                    color = new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)200);
+                    color = new Color(0xff, 0xff, 0xff, 200);
                 }
                 else
                 {
@@ -356,7 +356,7 @@ namespace vguitar
                 if (i == chord2)
                 {
                     tex = tex_panel_add;
-                    color = new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)200);
+                    color = new Color(0xff, 0xff, 0xff, 200);
                 }
                 else
                 {

@@ -160,13 +160,13 @@ namespace vguitar
                 case 2:
                     // 角度の点 + A
                     spriteBatch.Draw(tex_cursor, new Vector2((int)dx, (int)dy), Color.White);
-                    spriteBatch.Draw(tex_a, new Rectangle((int)dx + 50, (int)dy + 20, 32, 32), new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)0x96));
+                    spriteBatch.Draw(tex_a, new Rectangle((int)dx + 50, (int)dy + 20, 32, 32), new Color(0xff, 0xff, 0xff, 0x96));
                     break;
                 case 3:
                     // 角度の点 + A + B
                     spriteBatch.Draw(tex_cursor, new Vector2((int)dx, (int)dy), Color.White);
-                    spriteBatch.Draw(tex_a, new Rectangle((int)dx + 50, (int)dy + 20, 32, 32), new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)0x96));
-                    spriteBatch.Draw(tex_b, new Rectangle((int)dx + 80, (int)dy + 20, 32, 32), new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)0x96));
+                    spriteBatch.Draw(tex_a, new Rectangle((int)dx + 50, (int)dy + 20, 32, 32), new Color(0xff, 0xff, 0xff, 0x96));
+                    spriteBatch.Draw(tex_b, new Rectangle((int)dx + 80, (int)dy + 20, 32, 32), new Color(0xff, 0xff, 0xff, 0x96));
                     break;
                 case 4:
                     // スティック + 奥行ガイド
@@ -182,7 +182,7 @@ namespace vguitar
                     // スティック + 3時ガイド + A
                     spriteBatch.Draw(tex_LS, new Rectangle((int)dx + 50 + btn_x, (int)dy + 20 + btn_y, 40, 40), Color.White);
                     spriteBatch.Draw(tex_stick_lr, new Rectangle((int)dx + 46 + btn_x, (int)dy + 0 + btn_y + 16, 45, 45), Color.White);
-                    spriteBatch.Draw(tex_a, new Rectangle((int)dx + 70 + btn_x, (int)dy + 0 + btn_y + 43, 30, 30), new Color((byte)0xff, (byte)0xff, (byte)0xff, (byte)0x96));
+                    spriteBatch.Draw(tex_a, new Rectangle((int)dx + 70 + btn_x, (int)dy + 0 + btn_y + 43, 30, 30), new Color(0xff, 0xff, 0xff, 0x96));
                     break;
                 case 7:
                     // スティック + 3時ガイド + 奥行ガイド

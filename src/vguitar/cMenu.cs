@@ -269,7 +269,7 @@ namespace vguitar
         {
             // Each 0 to 7 step adds 28 to a base of 59, so the range is 59 to 255. For example, 7
             // * 28 + 59 = 255.
-            Color color1 = new Color((byte)((int)val[4] * 28 + 59), (byte)((int)val[5] * 28 + 59), (byte)((int)val[6] * 28 + 59));
+            Color color1 = new Color((byte)(val[4] * 28 + 59), (byte)(val[5] * 28 + 59), (byte)(val[6] * 28 + 59));
             return color1;
         }
 

@@ -252,7 +252,7 @@ namespace vguitar
         {
 
             // 背景
-            spriteBatch.Draw(tex_panel, new Rectangle(drawx, drawy, 900, 400), new Color((byte)0x50, (byte)0x50, (byte)0x50, (byte)0xdc));
+            spriteBatch.Draw(tex_panel, new Rectangle(drawx, drawy, 900, 400), new Color(0x50, 0x50, 0x50, 0xdc));
 
 
             // Metro
@@ -299,12 +299,10 @@ namespace vguitar
         public void drawBtn(SpriteBatch spriteBatch)
         {
             spriteBatch.Begin();
-            // drawx is passed as the alpha byte here, so changing the panel X also changes this
-            // button's transparency.
-            spriteBatch.Draw(tex_panel, new Rectangle(btnx, btny, btnw, btnh), new Color((byte)0x0, (byte)0x0, (byte)0x5a, (byte)drawx));
+            spriteBatch.Draw(tex_panel, new Rectangle(btnx, btny, btnw, btnh), new Color(0x0, 0x0, 0x5a, 170));
             spriteBatch.Draw(tex_back, new Rectangle(btnx + 10, btny + 10, 40, 40), Color.White);
             string[] sb = new string[2] { " Metronome", "メトロノーム" };
-            Game1.drawString(spriteBatch, 0, sb, new Vector2(915, 643), Color.White, new Color((byte)0x50, (byte)0x50, (byte)0x50));
+            Game1.drawString(spriteBatch, 0, sb, new Vector2(915, 643), Color.White, new Color(0x50, 0x50, 0x50));
             spriteBatch.End();
         }
     }

@@ -130,7 +130,7 @@ namespace vguitar
 
         public bool isSave()
         {
-            bool state = (kind == 1) ? true : false;
+            bool state = kind == 1;
             return state;
         }
 
@@ -215,8 +215,8 @@ namespace vguitar
             s = new String[2] { "Quick Chord Save/Load", "クイックコード セーブ/ロード" };
             spriteBatch.Draw(this.tex_panel, new Rectangle(drawx, 50, 800, 500), new Color(80, 80, 80, 220));
             Game1.drawString(spriteBatch, 2, s, new Vector2(280, 80), Color.White, Color.Black);
-            // kind times drawx shifts the highlight 250 pixels right for Save, from x 415 to 665.
-            spriteBatch.Draw(this.tex_panel_add, new Rectangle(415 + kind * drawx, 195, 165, 54), Color.White);
+            // The highlight moves 250 pixels right for Save, from x 415 to 665.
+            spriteBatch.Draw(this.tex_panel_add, new Rectangle(415 + kind * 250, 195, 165, 54), Color.White);
             spriteBatch.Draw(this.tex_lb, new Rectangle(450, 160, 80, 35), Color.White);
             s = new String[2] { "Load", "読込" };
             Game1.drawString(spriteBatch, 2, s, new Vector2(450, 200), Color.White, Color.Blue);

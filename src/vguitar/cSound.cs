@@ -1,10 +1,4 @@
 using System;
-
-/*
- * My이런말표준아닌데.NET 라이브러리 추가
- * C:\Program Files\Microsoft XNA\XNA Game Studio\v4.0\References\S78\8+
- * 개체 브라우저 - Microsoft.Xna.Framework
- */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 
