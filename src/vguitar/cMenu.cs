@@ -46,7 +46,7 @@ namespace vguitar
         /// <summary>
         /// val[9] is not a choice index: getVal sets it to 1000 when the exit row is selected.
         /// </summary>
-        int[] val = new int[10];   //　0:ギター種類 1:チューニング 2:音量 3:ネック 4:R 5:G 6:B 7:言語　8:完全版ボタン　9:終了ボタン   
+        int[] val = new int[(int)MENU.NUM];   //　0:ギター種類 1:チューニング 2:音量 3:ネック 4:R 5:G 6:B 7:言語　8:完全版ボタン　9:終了ボタン   
         string[][][] str = new string[2][][] ;
         // The values the constructor starts with, which setInitVal restores.
         int[] initVal;
@@ -56,8 +56,8 @@ namespace vguitar
             content = new ContentManager(serviceProvider, "Content");
             content.RootDirectory = "Content";
 
-            str[0] = new string[10][];
-            str[1] = new string[10][];
+            str[0] = new string[(int)MENU.NUM][];
+            str[1] = new string[(int)MENU.NUM][];
 
             str[0][0] = new string[] { "Guitar", "Clean Guitar", "Chorus Guitar", "Jazz Guitar", "Jazz Chorus Guitar", "Crunch Guitar", "Heavy Guitar",   "Tremolo Guitar",    "Acoustic Guitar" };
             str[1][0] = new string[] { "ギター", "クリーン・ギター", "コーラス・ギター", "ジャズ・ギター", "ジャズコーラス・ギター", "クランチ・ギター", "ヘビー・ギター", "トレモロ・ギター", "アコースティック・ギター" };
@@ -124,7 +124,7 @@ namespace vguitar
         public void Start()
         {
             openMenu = true;
-            val[9] = 0;
+            val[(int)MENU.EXIT] = 0;
         }
 
         public void End()
@@ -146,7 +146,7 @@ namespace vguitar
                 moved = true;
             }
             // Up can only land on 8 by coming from 9, so stepping back once more lands on 7.
-            if (!isTrial && kind == 8)
+            if (!isTrial && kind == (int)MENU.TRIAL)
             { 
                 kind--;
             }
@@ -156,13 +156,13 @@ namespace vguitar
         public bool Down()
         {
             bool moved = false;
-            if (kind < 9)
+            if (kind < (int)MENU.EXIT)
             {
                 kind++;
                 moved = true;
             }
             // Down can only land on 8 by coming from 7, so stepping once more lands on 9.
-            if (!isTrial && kind == 8)
+            if (!isTrial && kind == (int)MENU.TRIAL)
             {
                 kind++;
             }
@@ -196,7 +196,7 @@ namespace vguitar
 
         public void setInitVal()
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < (int)MENU.NUM; i++)
             {
                 val[i] = initVal[i];
             }
@@ -211,9 +211,9 @@ namespace vguitar
         {
 
             // 1000 signals the caller to exit. Start resets val[9] to 0 each time the menu opens.
-            if (kind == 9)
+            if (kind == (int)MENU.EXIT)
             {
-                val[9] = 1000;
+                val[(int)MENU.EXIT] = 1000;
             }
             return val;
         }
@@ -224,7 +224,7 @@ namespace vguitar
         /// </summary>
         public void setVal(int[] data)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < (int)MENU.NUM; i++)
             {
                 val[i] = data[i] < str[0][i].Count() - 1 ? data[i] : 0;
             }
@@ -234,7 +234,7 @@ namespace vguitar
         public bool isExitA()
         {
             bool ret = false;
-            if (kind == 9)
+            if (kind == (int)MENU.EXIT)
             {
                 ret = true;
             }
@@ -313,20 +313,20 @@ namespace vguitar
 
             if ((str != null))
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < (int)MENU.NUM; i++)
                 {
                     // The unlock row is hidden outside trial mode, which matches the skip in Up
                     // and Down.
-                    if (isTrial || i != 8)
+                    if (isTrial || i != (int)MENU.TRIAL)
                     {
                         if (i == kind)
                         {
-                            int addWidth = i == 9 ? 800 : 450;
+                            int addWidth = i == (int)MENU.EXIT ? 800 : 450;
                             spriteBatch.Draw(tex_panel_add, new Rectangle(110, 120 + i * drawspan, addWidth, 48  ), new Color(255, 255, 255, 200));
                         }
 
 
-                        Color tmpColor = i == 9 ? Color.Red : Color.Green;
+                        Color tmpColor = i == (int)MENU.EXIT ? Color.Red : Color.Green;
                         Game1.drawString_com(spriteBatch, 2, str[val[7]][i][0], new Vector2(130, 120 + i * drawspan), Color.White, tmpColor);
                         // Rows 8 and 9 have an empty choice at index 1, and this check stops an
                         // index past the end of the array.

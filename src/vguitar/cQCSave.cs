@@ -29,8 +29,8 @@ namespace vguitar
         private int saveIndex;
         private int kind;
         private int kind2;
-        private string[] name = new string[50];
-        private DateTime[] date = new DateTime[50];
+        private string[] name = new string[(int)QCSAVE.NUM];
+        private DateTime[] date = new DateTime[(int)QCSAVE.NUM];
         private bool openQCSave = false;
         private int curX;
         private int curY;
@@ -73,7 +73,7 @@ namespace vguitar
 
         public void init()
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < (int)QCSAVE.NUM; i++)
             {
                 this.deleteIndex(i);
             }
@@ -148,7 +148,7 @@ namespace vguitar
 
         public void setFileNameAll(String[] str)
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < (int)QCSAVE.NUM; i++)
             {
                 // Empty strings keep the current name, so a blank entry leaves "*none" in place;
                 // str must hold at least 50 entries.
@@ -164,7 +164,7 @@ namespace vguitar
         public void setFileTimeAll(DateTime[] d)
         {
             // Copies exactly 50 dates; d shorter than 50 throws IndexOutOfRangeException.
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < (int)QCSAVE.NUM; i++)
             {
                 this.date[i] = d[i];
             }
