@@ -1,6 +1,6 @@
 enum BOX : int{
 	/// <summary>
-	/// Boxes per page and in total.
+	/// Quick-chord pages, and boxes on each page.
 	/// </summary>
 	PAGE=5,
 	NUM=7

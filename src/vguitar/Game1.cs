@@ -161,7 +161,7 @@ namespace vguitar
             isTrial = Guide.IsTrialMode;
 
             // Player slots 1 to 4 are polled every frame so any pad can drive the game.
-            for (byte p = 1; p < 5; p++)
+            for (byte p = 1; p < (byte)KEY.MAXDEV; p++)
             {
                 key.Update(p);
             }
@@ -1727,12 +1727,12 @@ namespace vguitar
         bool loadQC(int index)
         {
             bool res = true;
-            int[, ,] data = new int[5, 7, 6];
-            for (int i = 0; i < 5; i++)
+            int[, ,] data = new int[(int)BOX.PAGE, (int)BOX.NUM, (int)GEN.NUM];
+            for (int i = 0; i < (int)BOX.PAGE; i++)
             {
-                for (int j = 0; j < 7; j++)
+                for (int j = 0; j < (int)BOX.NUM; j++)
                 {
-                    for (int k = 0; k < 6; k++)
+                    for (int k = 0; k < (int)GEN.NUM; k++)
                     {
                         data[i, j, k] = -1;
                     }
@@ -1843,11 +1843,11 @@ namespace vguitar
                         {
                             k = 0;
                             j++;
-                            if (j >= 7)
+                            if (j >= (int)BOX.NUM)
                             {
                                 j = 0;
                                 i++;
-                                if (i >= 5)
+                                if (i >= (int)BOX.PAGE)
                                 {
                                     count = max;
                                 }
@@ -1856,7 +1856,7 @@ namespace vguitar
                         }
                         // Bytes past the sixth in one row are consumed but dropped, so an overlong
                         // row cannot write outside the 6-string dimension.
-                        if (k < 6)
+                        if (k < (int)GEN.NUM)
                             data[i, j, k] = (tmp != 255 ? tmp : -1);
                         k++;
                     }
@@ -1969,11 +1969,11 @@ namespace vguitar
                             writer.Write(0);//ver0
                             writer.Write(name);
                             writer.Write(35);//5*7 = 35行分、各行6弦+区切り(254)
-                            for (int i = 0; i < 5; i++)
+                            for (int i = 0; i < (int)BOX.PAGE; i++)
                             {
-                                for (int j = 0; j < 7; j++)
+                                for (int j = 0; j < (int)BOX.NUM; j++)
                                 {
-                                    for (int k = 0; k < 6; k++)
+                                    for (int k = 0; k < (int)GEN.NUM; k++)
                                     {
                                         byte tmp;
                                         // -1 is written as 255, so real values must stay in 0 to 253.

@@ -46,8 +46,8 @@ namespace vguitar
         /// Stored values are absolute pitch (fret plus string tuning), so a saved shape keeps its
         /// notes when the tuning changes.
         /// </summary>
-        int[,,] pos = new int[5,7,6];
-        string[,] name = new string[5,7];
+        int[,,] pos = new int[(int)BOX.PAGE, (int)BOX.NUM, (int)GEN.NUM];
+        string[,] name = new string[(int)BOX.PAGE, (int)BOX.NUM];
         int page = 0;
 
         public cChordDefine(IServiceProvider serviceProvider)
@@ -55,12 +55,12 @@ namespace vguitar
             content = new ContentManager(serviceProvider, "Content");
             content.RootDirectory = "Content";
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)BOX.PAGE; i++)
             {
-                for (int j = 0; j < 7; j++)
+                for (int j = 0; j < (int)BOX.NUM; j++)
                 {
                     name[i, j] = " ------";
-                    for (int k = 0; k < 6; k++)
+                    for (int k = 0; k < (int)GEN.NUM; k++)
                     {
                         pos[i, j, k] = -1;
                     }
@@ -132,7 +132,7 @@ namespace vguitar
             else if (page > 0 && idx == 0)
             {
                 page--;
-                idx = 6;
+                idx = (int)BOX.NUM - 1;
 
             }
             else
@@ -149,12 +149,12 @@ namespace vguitar
         public void Down()
         {
             DPad_Down();
-            if (idx < 6)
+            if (idx < (int)BOX.NUM - 1)
             {
 
                 idx++;
             }
-            else if (page < 4)
+            else if (page < (int)BOX.PAGE - 1)
             {
                 page++;
                 idx = 0;
@@ -185,7 +185,7 @@ namespace vguitar
 
         public void Right()
         {
-            if (page < 4)
+            if (page < (int)BOX.PAGE - 1)
             {
                 page++;
                 DPad_Right();
@@ -205,7 +205,7 @@ namespace vguitar
             // the 5-pixel gap selects nothing.
             if (curX > drawx && curX < drawx + draww)
             {
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < (int)BOX.NUM; i++)
                 {
                     if (curY > drawy + (i * drawspan) && curY < drawy + drawh + (i * drawspan))
                     {
@@ -248,7 +248,7 @@ namespace vguitar
                 return;
             }
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (gen.pos[i] != -1)
                 {
@@ -269,12 +269,12 @@ namespace vguitar
         /// </summary>
         public void setNameAll(cGen gen)
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)BOX.PAGE; i++)
             {
-                for (int j = 0; j < 7; j++)
+                for (int j = 0; j < (int)BOX.NUM; j++)
                 {
                     cGen gen_tmp = new cGen();
-                    for (int k = 0; k < 6; k++)
+                    for (int k = 0; k < (int)GEN.NUM; k++)
                     {
                         // A muted slot (-1) becomes -1 - tuning here, not -1, so it is only
                         // treated as muted if the naming code accepts negative positions.
@@ -302,7 +302,7 @@ namespace vguitar
         /// </summary>
         public void def2pos(ref cGen gen)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (pos[page, idx, i] != -1)
                 {
@@ -347,7 +347,7 @@ namespace vguitar
         private void drawChord(SpriteBatch spriteBatch,cGen gen,Color color1)
         {
 
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < (int)BOX.NUM; i++)
             {
                 int drawx = cChordDefine.drawx;
                 int drawy = cChordDefine.drawy + i * drawspan;
@@ -366,7 +366,7 @@ namespace vguitar
                 Game1.drawString(spriteBatch, 0, str, new Vector2(drawx + 10, drawy + 4), Color.White, Color.Blue);
             }
 
-            Game1.drawString_com(spriteBatch, 0, String.Format("({0}/{1})",page+1,5), new Vector2(400, 540), Color.White, Color.DarkGreen);
+            Game1.drawString_com(spriteBatch, 0, String.Format("({0}/{1})",page+1,(int)BOX.PAGE), new Vector2(400, 540), Color.White, Color.DarkGreen);
 
         }
 

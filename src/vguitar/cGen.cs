@@ -18,13 +18,13 @@ namespace vguitar
         /// <summary>
         /// Per-string fret; -1 means the string is not played, 0 is open.
         /// </summary>
-        public int[]	pos=new int[6];
-        public int[]	tuning=new int[6];
-        public bool[]  enable=new bool[6];
+        public int[]	pos=new int[(int)GEN.NUM];
+        public int[]	tuning=new int[(int)GEN.NUM];
+        public bool[]  enable=new bool[(int)GEN.NUM];
         public int     enable_gen=-1;
         public int     enable_flet=-1;
-		public int[]	yure=new int[6];
-        public int[,]	penta=new int[6, 5];
+		public int[]	yure=new int[(int)GEN.NUM];
+        public int[,]	penta=new int[(int)GEN.NUM, 5];
         public cGen()
         {
 		}
@@ -34,7 +34,7 @@ namespace vguitar
 		/// </summary>
 		public void setTuning(int kind)
 		{
-			byte[,] _tuning = new byte[15, 6]{
+			byte[,] _tuning = new byte[15, (int)GEN.NUM]{
 	    	    {28, 23, 19, 14,  9,  4},
 	    	    {26, 21, 18, 14,  9,  2},
 	    	    {28, 23, 20, 16, 11,  4},
@@ -51,7 +51,7 @@ namespace vguitar
 	    	    {43, 38, 33, 28, 23,  0},
 	    	    {48, 43, 38, 33, 28, 23}
 	    	};
-    	    for(int st=0; st<6; st++){
+    	    for(int st=0; st<(int)GEN.NUM; st++){
     	    	tuning[st] = _tuning[kind, st];
 	    	}
 		}

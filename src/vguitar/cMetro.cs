@@ -80,9 +80,9 @@ namespace vguitar
             // Indices 0..4 are beat count, note-value exponent (the denominator is 2^val[1]),
             // tempo in BPM, tone index and volume; min and max hold the inclusive bounds for each
             // index.
-            val = new int[5] { 4, 2, 120, 2, 7 };
-            min = new int[5] { 1, 0, 30, 0, 0 };
-            max = new int[5] { 16, 4, 500, 2, 10 };
+            val = new int[(int)METRO.MAX] { 4, 2, 120, 2, 7 };
+            min = new int[(int)METRO.MAX] { 1, 0, 30, 0, 0 };
+            max = new int[(int)METRO.MAX] { 16, 4, 500, 2, 10 };
         }
 
         public void LoadContent()
@@ -128,7 +128,7 @@ namespace vguitar
 
         public bool right()
         {
-            if (kind >= 4) return false;
+            if (kind >= (int)METRO.MAX - 1) return false;
             kind++;
             return true;
         }

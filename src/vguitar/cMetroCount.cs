@@ -80,12 +80,12 @@ namespace vguitar
 
         public void setValue(int[] val)
         {
-            upper = val[0];
+            upper = val[(int)METRO.UPPER];
             // The note value is 2^val[1]: 2 gives a quarter note (4) and 3 an eighth note (8).
-            lower = (int)Math.Pow(2, val[1]);
-            kind = val[3];
-            tempo = val[2];
-            sound.setVolume(val[4]);
+            lower = (int)Math.Pow(2, val[(int)METRO.LOWER]);
+            kind = val[(int)METRO.KIND];
+            tempo = val[(int)METRO.TEMPO];
+            sound.setVolume(val[(int)METRO.VOLUME]);
             // Beat length in ms: tempo 120 gives 500; with lower 4 it stays 500, with lower 8 it
             // becomes 250. interval is 0 until setValue runs, so begin before that clicks every
             // frame.
