@@ -890,7 +890,7 @@ namespace vguitar
         /// </summary>
         void mute()
         {
-            for (int j = 0; j < 6; j++)
+            for (int j = 0; j < (int)GEN.NUM; j++)
                 flet.setGen_yure(j, 0);
             sound.allMute(audioManager);
         }
@@ -997,7 +997,7 @@ namespace vguitar
             int depthString = get_trigger2string(depth);
             if (depthString == -1)
             {
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < (int)GEN.NUM; i++)
                 {
                     gen.enable[i] = true;
                 }

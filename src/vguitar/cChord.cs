@@ -24,7 +24,7 @@ namespace vguitar
         public void setPosition(ref cGen gen, int chord1, int chord2, int chord3)
         {
             int[] shape = getShape(gen.tuning, chord1, chord2, chord3);
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 gen.pos[i] = shape[i];
             }
@@ -37,7 +37,7 @@ namespace vguitar
         public bool matchChord(cGen gen, ref int chord1, ref int chord2, ref int chord3)
         {
             int low = -1;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (gen.pos[i] >= 0 && (low == -1 || gen.pos2note(i) < gen.pos2note(low))) low = i;
             }
@@ -49,8 +49,8 @@ namespace vguitar
                 {
                     int[] shape = getShape(gen.tuning, root, type, v);
                     int i = 0;
-                    while (i < 6 && shape[i] == gen.pos[i]) i++;
-                    if (i == 6)
+                    while (i < (int)GEN.NUM && shape[i] == gen.pos[i]) i++;
+                    if (i == (int)GEN.NUM)
                     {
                         chord1 = root;
                         chord2 = type;
@@ -128,8 +128,8 @@ namespace vguitar
                 {
                     int[] best = null;
                     long bestScore = long.MinValue;
-                    int[] pos = new int[6];
-                    for (int i = bass + 1; i < 6; i++) pos[i] = -1;
+                    int[] pos = new int[(int)GEN.NUM];
+                    for (int i = bass + 1; i < (int)GEN.NUM; i++) pos[i] = -1;
                     foreach (int f in frets(s))
                     {
                         if ((tuning[bass] + f) % 12 != root) continue;
@@ -176,7 +176,7 @@ namespace vguitar
         static long score_(int[] tuning, int root, int[] chord, bool omitFifth, int[] pos)
         {
             int have = 0, sounding = 0, gaps = 0, sum = 0, min = int.MaxValue, first = -1, last = -1;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (pos[i] < 0) continue;
                 have |= 1 << ((tuning[i] + pos[i] - root + 120) % 12);
@@ -187,7 +187,7 @@ namespace vguitar
                 last = i;
             }
             int fingers = 0;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (pos[i] > min) fingers++;
                 if (pos[i] < 0 && i > first && i < last) gaps++;

@@ -14,7 +14,7 @@ namespace vguitar
             cGen g = new cGen();
             string frets = "";
             bool muted = true;
-            for (int k = 0; k < 6; k++)
+            for (int k = 0; k < (int)GEN.NUM; k++)
             {
                 g.tuning[k] = gen.tuning[k];
                 g.pos[k] = gen.pos[k] < 0 ? -1 : gen.pos[k];

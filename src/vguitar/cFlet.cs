@@ -28,7 +28,7 @@ namespace vguitar
         int posGen = -1;
         int posFlet = -1;
         int triggerR, triggerL, strokeDepth;
-        int[] yure = new int[6];
+        int[] yure = new int[(int)GEN.NUM];
         public bool onCursor;
 
         public cFlet(IServiceProvider serviceProvider)
@@ -58,13 +58,13 @@ namespace vguitar
             posFlet = -1;
             int dy = curY - TOP + (int)DRAW.SPAN / 2;
             int dx = curX - (int)DRAW.X;
-            if (dx >= 0 && dx < NUT + SHOWN * (int)DRAW.W && dy >= 0 && dy < 6 * (int)DRAW.SPAN)
+            if (dx >= 0 && dx < NUT + SHOWN * (int)DRAW.W && dy >= 0 && dy < (int)GEN.NUM * (int)DRAW.SPAN)
             {
                 posGen = dy / (int)DRAW.SPAN;
                 posFlet = dx < NUT ? 0 : (dx - NUT) / (int)DRAW.W + 1;
             }
             onCursor = posGen != -1;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (yure[i] > 0) yure[i]--;
             }
@@ -88,7 +88,7 @@ namespace vguitar
         public void setFletMinPos(cGen gen)
         {
             int min = int.MaxValue;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 if (gen.pos[i] > 0 && gen.pos[i] < min) min = gen.pos[i];
             }
@@ -165,7 +165,7 @@ namespace vguitar
             }
 
             // スケール
-            for (int s = 0; s < 6; s++)
+            for (int s = 0; s < (int)GEN.NUM; s++)
             {
                 for (int j = 0; j < 5; j++)
                 {
@@ -178,7 +178,7 @@ namespace vguitar
                 }
             }
 
-            for (int s = 0; s < 6; s++)
+            for (int s = 0; s < (int)GEN.NUM; s++)
             {
                 int y = TOP + s * (int)DRAW.SPAN;
                 // 振動: 残り時間に応じて上下に揺らす

@@ -80,7 +80,7 @@ namespace vguitar
         {
             int[] scale = kind > 5 ? minor : major;
             int start = kind == 0 ? 0 : scale[(kind - 1) % 5];
-            for (int s = 0; s < 6; s++)
+            for (int s = 0; s < (int)GEN.NUM; s++)
             {
                 for (int j = 0; j < 5; j++)
                 {

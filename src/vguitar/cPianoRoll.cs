@@ -46,7 +46,7 @@ namespace vguitar
             spriteBatch.Begin();
             spriteBatch.Draw(tex_piano, new Vector2(sx, sy), Color.White);
       
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 // A string whose position is -1 is not sounding and is skipped.
                 if (gen.pos[i] != -1)

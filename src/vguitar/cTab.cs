@@ -55,9 +55,9 @@ namespace vguitar
         public bool Up(ref cGen gen)
         {
             bool state = false;
-            // Upper bound 22; the value only rises while below it, so 22 is the highest fret
+            // Upper bound FLET.MAX; the value only rises while below it, so 22 is the highest fret
             // reachable this way.
-            if (gen.pos[tabGen] < 22) { gen.pos[tabGen]++; state = true; }
+            if (gen.pos[tabGen] < (int)FLET.MAX) { gen.pos[tabGen]++; state = true; }
             return state;
         }
 
@@ -72,7 +72,7 @@ namespace vguitar
         private int setTabGen()
         {
             int gen = -1;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 // Hit box per row is x in (drawx+50, drawx+150) and a 41-pixel y band; for row 0
                 // that is y in (140, 181), and bands of neighbouring rows overlap by one pixel,
@@ -104,7 +104,7 @@ namespace vguitar
             int pos;
             spriteBatch.Begin();
             spriteBatch.Draw(this.tex_flet_bg, new Rectangle(drawx - 10, drawy, 170, 310), Color.White);
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < (int)GEN.NUM; i++)
             {
                 pos = i % 2;
                 spriteBatch.Draw(this.tex_string, new Rectangle(drawx, drawy + i * drawspan + 68, 150, 12), Color.White);
