@@ -21,7 +21,7 @@ namespace vguitar
 		/// Cues still sounding; each slot is keyed by idx, so one idx holds at most one cue.
 		/// </summary>
 		List<Cue3D> activeCues = new List<Cue3D>();
-		System.Collections.Generic.Stack<Cue3D> cuePool = new System.Collections.Generic.Stack<Cue3D>();
+		Stack<Cue3D> cuePool = new Stack<Cue3D>();
 		string instrument;
 
 		public AudioListener Listener

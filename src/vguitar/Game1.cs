@@ -724,11 +724,9 @@ namespace vguitar
                     }
                     else
                     {
+                        if (QC.getName(QC.getSaveIndex()) != "*none")
                         {
-                            if (QC.getName(QC.getSaveIndex()) != "*none")
-                            {
-                                showMessageLoad(name);
-                            }
+                            showMessageLoad(name);
                         }
                     }
                 }
@@ -1263,7 +1261,7 @@ namespace vguitar
         public int getcursorKind()
         {
             int rst = 1;//default:left_hand
-            if ((delayTime == 0))
+            if (delayTime == 0)
             {
                 switch (mode)
                 {
@@ -1406,7 +1404,7 @@ namespace vguitar
             // Whichever selector returns first also supplies the other device, so settings and
             // quick chords share one device until the player picks another.
             storageDeviceEnv = Guide.EndShowStorageDeviceSelector(ar);
-            if ((storageDeviceQC == null))
+            if (storageDeviceQC == null)
                 storageDeviceQC = storageDeviceEnv;
 
             StorageContainer container = openStorageContainer(storageDeviceEnv);
@@ -1425,7 +1423,7 @@ namespace vguitar
         void CallbackStorageDeviceSelectorQC(IAsyncResult ar)
         {
             storageDeviceQC = Guide.EndShowStorageDeviceSelector(ar);
-            if ((storageDeviceEnv == null))
+            if (storageDeviceEnv == null)
                 storageDeviceEnv = storageDeviceQC;
 
             // With no connected device, the slot list is reset so stale names are not shown.
@@ -1446,7 +1444,7 @@ namespace vguitar
         void CallbackStorageDeviceSelectorLoadQC(IAsyncResult ar)
         {
             storageDeviceQC = Guide.EndShowStorageDeviceSelector(ar);
-            if ((storageDeviceEnv == null))
+            if (storageDeviceEnv == null)
                 storageDeviceEnv = storageDeviceQC;
             if ((storageDeviceQC != null) && storageDeviceQC.IsConnected)
             {
@@ -1462,7 +1460,7 @@ namespace vguitar
         void CallbackStorageDeviceSelectorSaveQC(IAsyncResult ar)
         {
             storageDeviceQC = Guide.EndShowStorageDeviceSelector(ar);
-            if ((storageDeviceEnv == null))
+            if (storageDeviceEnv == null)
                 storageDeviceEnv = storageDeviceQC;
             if ((storageDeviceQC != null) && storageDeviceQC.IsConnected)
             {

@@ -311,7 +311,7 @@ namespace vguitar
             Game1.drawString_com(spriteBatch, 2, tmp[val[7]], new Vector2(80, 50), Color.White, Color.Black);
 
 
-            if ((str != null))
+            if (str != null)
             {
                 for (int i = 0; i < (int)MENU.NUM; i++)
                 {
